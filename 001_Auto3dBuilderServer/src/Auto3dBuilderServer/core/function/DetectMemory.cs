@@ -1,0 +1,17 @@
+using AlnoTo.Extend;
+using System.Diagnostics;
+
+namespace Auto3dBuilderServer.core.function
+{
+    class DetectMemory
+    {
+        // 检测程序内存
+        public long CurrentMemory(int processId)
+        {
+            Process p = Process.GetProcessById(processId);
+            long totalBytesOfMemoryUsed = p.PrivateMemorySize64;
+            return totalBytesOfMemoryUsed;
+
+        }
+    }
+}

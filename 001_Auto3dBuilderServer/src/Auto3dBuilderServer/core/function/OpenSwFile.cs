@@ -1,0 +1,25 @@
+using SolidWorks.Interop.sldworks;
+
+namespace Auto3dBuilderServer.core.function
+{
+    class OpenSwFile
+    {
+        public ModelDoc2 openSwFile(SldWorks swApp, string filePath)
+        {
+            int openErrors = 0;
+            int openWarnings = 0;
+            //打开模型
+            ModelDoc2 swModel = swApp.OpenDoc6(filePath, 1, 1, null, ref openErrors, ref openWarnings);
+            if (swModel == null)
+            {
+                // On failure retries as type 2 with no options; the error codes from the first
+                // attempt are overwritten.
+                return swApp.OpenDoc6(filePath, 2, 0, null, ref openErrors, ref openWarnings);
+            }
+            else
+            {
+                return swModel;
+            }
+        }
+    }
+}

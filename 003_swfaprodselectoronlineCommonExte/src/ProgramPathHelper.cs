@@ -1,0 +1,21 @@
+using System;
+using System.Linq;
+
+namespace sw_fa_prod_selector_online.Common.Extend {
+    public class ProgramPathHelper {
+        /// <summary>
+        /// 获取本程序路径
+        /// </summary>
+        /// <returns></returns>
+        public string GetProgramPath() {
+            // Drops the last path segment, e.g. C:\a\b\x.dll gives C:\a\b.
+            string[] pathStr = GetType().Assembly.Location.Split('\\');
+            pathStr = pathStr.Take(pathStr.Count() - 1).ToArray();
+            string path = string.Empty;
+            for (int loop = 0; loop < pathStr.Length; loop++) {
+                path += pathStr[loop] + "\\";
+            }
+            return path.TrimEnd('\\');
+        }
+    }
+}
