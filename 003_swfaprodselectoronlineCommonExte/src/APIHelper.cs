@@ -46,7 +46,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取域名错误：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取域名错误：" + ex.Message, ex, Model.Enumable.LogType.Error);
                 // The fallback domain ends with a slash, because every caller appends a relative
                 // path such as "user/login/windowLogin" directly.
                 return "https://api.selector-platform.example/api/";
@@ -103,7 +103,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取token失败：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取token失败：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             // Null means the request or the parse failed. A service-level error that was still
             // parsed correctly comes back as a non-null ResDatas.
@@ -130,7 +130,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "退出登录失败：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "退出登录失败：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -164,7 +164,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "收藏/取消收藏产品：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "收藏/取消收藏产品：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -196,7 +196,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "收藏/取消收藏产品：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "收藏/取消收藏产品：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -237,7 +237,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取收藏产品：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取收藏产品：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -270,7 +270,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "收藏/取消收藏产品：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "收藏/取消收藏产品：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -306,7 +306,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取收藏型号列表：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取收藏型号列表：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -338,7 +338,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "删除型号收藏：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "删除型号收藏：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -376,7 +376,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "删除型号收藏：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "删除型号收藏：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -417,7 +417,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -449,7 +449,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取产品选型信息：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取产品选型信息：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -481,7 +481,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取产品信息：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取产品信息：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -511,7 +511,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取目录树：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取目录树：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -549,7 +549,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "QueryByCategoryIdAsync：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "QueryByCategoryIdAsync：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -579,7 +579,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "跳转产品链接：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "跳转产品链接：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -608,7 +608,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取驱动参数：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取驱动参数：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -637,11 +637,11 @@ namespace sw_fa_prod_selector_online.Common.Extend
 
                 // Failures in this method are only logged and never reported back, so callers
                 // cannot tell from the task alone whether the file was written.
-                Common.Extend.LogHelper.WriteLog("APIHelper", $"DownLoadModelAsync：{DateTime.Now}", null, Model.Enumable.LogType.info);
+                Common.Extend.LogHelper.WriteLog("APIHelper", $"DownLoadModelAsync：{DateTime.Now}", null, Model.Enumable.LogType.Info);
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "下载模型失败：" + ex.Message + "--ossUrl:" + ossUrl + "--toPath:" + toPath, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "下载模型失败：" + ex.Message + "--ossUrl:" + ossUrl + "--toPath:" + toPath, ex, Model.Enumable.LogType.Error);
             }
         }
 
@@ -669,7 +669,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "参数校验：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "参数校验：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -713,7 +713,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "选型统计：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "选型统计：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return string.Empty;
         }
@@ -746,7 +746,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "安装统计：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "安装统计：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return string.Empty;
         }
@@ -823,7 +823,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取最新更新包：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取最新更新包：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }
@@ -842,11 +842,11 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 // packages are downloaded from a location the service supplies.
                 await httpClientHelper.DownLoadAsync(fromPath, toPath);
 
-                Common.Extend.LogHelper.WriteLog("APIHelper", $"DownLoadAsync：{DateTime.Now}", null, Model.Enumable.LogType.info);
+                Common.Extend.LogHelper.WriteLog("APIHelper", $"DownLoadAsync：{DateTime.Now}", null, Model.Enumable.LogType.Info);
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "下载最新更新包：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "下载最新更新包：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
         }
 
@@ -874,7 +874,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             }
             catch (Exception ex)
             {
-                Common.Extend.LogHelper.WriteLog("APIHelper", "获取商家信息：" + ex.Message, ex, Model.Enumable.LogType.error);
+                Common.Extend.LogHelper.WriteLog("APIHelper", "获取商家信息：" + ex.Message, ex, Model.Enumable.LogType.Error);
             }
             return null;
         }

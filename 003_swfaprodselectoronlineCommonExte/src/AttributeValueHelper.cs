@@ -1,7 +1,6 @@
 using sw_fa_prod_selector_online.Model.APIRes;
 using sw_fa_prod_selector_online.Model.APIReq;
 using sw_fa_prod_selector_online.Model.Enumable;
-using sw_fa_prod_selector_online.Model.Extend;
 using sw_fa_prod_selector_online.Model.Selector;
 using System;
 using System.Collections.Generic;
@@ -115,7 +114,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
 
             switch (type)
             {
-                case AttributeValueType.Number:
+                case AttributeValueType.Range:
                     RangeModel rangeModel = GetRangeVal(val);
                     // The lower bound is exclusive here, while AnalyData uses an inclusive MinNum,
                     // so a value equal to the minimum can pass one check and fail the other. A
@@ -129,10 +128,10 @@ namespace sw_fa_prod_selector_online.Common.Extend
                         isPass = true;
                     }
                     break;
-                case AttributeValueType.TextBox:
+                case AttributeValueType.InputBox:
                     isPass = true;
                     break;
-                case AttributeValueType.Select:
+                case AttributeValueType.Single:
                     if (GetSingleVals(val).FirstOrDefault(x => x == checkVal) != null)
                     {
                         isPass = true;
@@ -161,9 +160,9 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 {
                     switch (type)
                     {
-                        case AttributeValueType.TextBox:
+                        case AttributeValueType.InputBox:
                             break;
-                        case AttributeValueType.Number:
+                        case AttributeValueType.Range:
                             List<double> minNums = new List<double>();
                             List<double> maxNums = new List<double>();
                             List<double> specificValues = new List<double>();
@@ -233,7 +232,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                                 attributeValueModel = null;
                             }
                             break;
-                        case AttributeValueType.Select:
+                        case AttributeValueType.Single:
                             List<SingleSelectValModel> SingleVals = new List<SingleSelectValModel>();
                             bool isAdd = false;
                             foreach (var val in vals)
@@ -334,7 +333,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                             {
                                 switch (attributeValueType)
                                 {
-                                    case AttributeValueType.Number:
+                                    case AttributeValueType.Range:
                                         var attributeValueModel = AnalySisVal(attributeValueType, new List<string> { curCodepatterAttribute.value });
                                         if (attributeValueModel != null&& curCodepatterAttribute.attributeMark==item.Key)
                                         {
@@ -348,7 +347,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                                         }
                                         
                                         break;
-                                    case AttributeValueType.Select:
+                                    case AttributeValueType.Single:
                                         var attributeValueModels1 = AnalySisVal(attributeValueType, new List<string> { curCodepatterAttribute.value });
                                         if (attributeValueModels1 != null && curCodepatterAttribute.attributeMark == item.Key)
                                         {

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using sw_fa_prod_selector_online.Entity;
 using sw_fa_prod_selector_online.Model.Enumable;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using sw_fa_prod_selector_online.Entity;
 using System.IO;
 using System.Text;
 using sw_fa_prod_selector_online.Model.Enumable;

@@ -1,5 +1,4 @@
 using org.matheval;
-using sw_fa_prod_selector_online.Entity;
 using sw_fa_prod_selector_online.Model.Enumable;
 using System;
 

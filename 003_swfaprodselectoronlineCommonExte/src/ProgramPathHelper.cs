@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 
 namespace sw_fa_prod_selector_online.Common.Extend {
@@ -9,13 +10,13 @@ namespace sw_fa_prod_selector_online.Common.Extend {
         /// <returns></returns>
         public string GetProgramPath() {
             // Drops the last path segment, e.g. C:\a\b\x.dll gives C:\a\b.
-            string[] pathStr = GetType().Assembly.Location.Split('\\');
+            string[] pathStr = GetType().Assembly.Location.Split('\\', Path.DirectorySeparatorChar);
             pathStr = pathStr.Take(pathStr.Count() - 1).ToArray();
             string path = string.Empty;
             for (int loop = 0; loop < pathStr.Length; loop++) {
-                path += pathStr[loop] + "\\";
+                path += pathStr[loop] + Path.DirectorySeparatorChar;
             }
-            return path.TrimEnd('\\');
+            return path.TrimEnd(Path.DirectorySeparatorChar);
         }
     }
 }

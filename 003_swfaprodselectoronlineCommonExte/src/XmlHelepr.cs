@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using sw_fa_prod_selector_online.Entity;
 using System.Xml;
 using System.Windows.Forms;
 

@@ -70,10 +70,10 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     // value start the trail at the root.
                     switch (refleshType)
                     {
-                        case RefleshType.FirstLoad:
+                        case RefleshType.NavigateTo:
                             LoadMenu();
                             break;
-                        case RefleshType.ReturnLoad:
+                        case RefleshType.Return:
                             NavigateToMenu();
                             break;
                         default:
@@ -564,7 +564,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             };
 
             GlobalNavigationBar.NavigationBars.Add(goNavigationBar);
-            MainForm.mainForm.GetBottomPanelOfMainForm(BottomPanelOfMainFormType.ProductDetailForm, pictureP.Name);
+            MainForm.mainForm.GetBottomPanelOfMainForm(BottomPanelOfMainFormType.Result, pictureP.Name);
         }
         /// <summary>
         /// 鼠标悬浮事件
@@ -617,7 +617,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 BarType = BarType.Product
             };
             GlobalNavigationBar.NavigationBars.Add(goNavigationBar);
-            MainForm.mainForm.GetBottomPanelOfMainForm(BottomPanelOfMainFormType.ProductDetailForm, id);
+            MainForm.mainForm.GetBottomPanelOfMainForm(BottomPanelOfMainFormType.Result, id);
         }
         /// <summary>
         /// 分类加载

@@ -24,7 +24,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
         public Login2()
         {
             InitializeComponent();
-            LoginUrl = CommonHelper.GetConfig(ConfigType.CASUrl);
+            LoginUrl = CommonHelper.GetConfig(ConfigType.LoginUrl);
         }
         private async void Login2_Load(object sender, EventArgs e)
         {
@@ -62,7 +62,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.WriteLog(this.GetType().Name, "打开登录失败：" + ex.Message, ex, LogType.error);
+                    LogHelper.WriteLog(this.GetType().Name, "打开登录失败：" + ex.Message, ex, LogType.Error);
                 }
             }
         }
@@ -91,7 +91,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                LogHelper.WriteLog(this.GetType().Name, "登录失败：" + ex.Message, null, LogType.error);
+                LogHelper.WriteLog(this.GetType().Name, "登录失败：" + ex.Message, null, LogType.Error);
                 Close();
                 MessageBox.Show("登录失败,请重试！");
             }
@@ -122,14 +122,14 @@ namespace sw_fa_prod_selector_online.UI.Forms
                             }
                             else
                             {
-                                LogHelper.WriteLog(this.GetType().Name, "登录失败1：tokenDate.success = false", null, LogType.error);
+                                LogHelper.WriteLog(this.GetType().Name, "登录失败1：tokenDate.success = false", null, LogType.Error);
                                 Close();
                                 MessageBox.Show("登录失败,请重试！");
                             }
                         }
                         else
                         {
-                            LogHelper.WriteLog(this.GetType().Name, "登录失败2：tokenDate.success = null", null, LogType.error);
+                            LogHelper.WriteLog(this.GetType().Name, "登录失败2：tokenDate.success = null", null, LogType.Error);
                             Close();
                             MessageBox.Show("登录失败,请重试！");
                         }
@@ -139,7 +139,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.WriteLog(this.GetType().Name, "登录报错：" + ex.Message, ex, LogType.error);
+                    LogHelper.WriteLog(this.GetType().Name, "登录报错：" + ex.Message, ex, LogType.Error);
                     Close();
                     MessageBox.Show("登录失败,请重试！");
                 }

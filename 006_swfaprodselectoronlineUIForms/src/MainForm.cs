@@ -51,7 +51,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                LogHelper.WriteLog("MainForm", ex.Message, ex, LogType.error);
+                LogHelper.WriteLog("MainForm", ex.Message, ex, LogType.Error);
             }
         }
         private void MainForm_Load(object sender, EventArgs e)
@@ -83,7 +83,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             catch (Exception ex)
             {
                 logoPictureBox.BackgroundImage = global::sw_fa_prod_selector_online.UI.Properties.Resources.logo;
-                LogHelper.WriteLog(this.GetType().Name, "加载图片报错：" + ex.Message + "-Cache.swPlugBase.logo:" + Cache.PlugBase?.Logo, ex, LogType.error);
+                LogHelper.WriteLog(this.GetType().Name, "加载图片报错：" + ex.Message + "-Cache.swPlugBase.logo:" + Cache.PlugBase?.Logo, ex, LogType.Error);
             }
         }
         private void personPic_Click(object sender, EventArgs e)
@@ -91,7 +91,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             // The user centre opens only when both the login flag and a non-blank token are set.
             // Otherwise the single login window is opened or brought forward.
             if (Cache.Login && !string.IsNullOrWhiteSpace(Cache.Token))
-                Show(FormType.UserCenterType);
+                Show(FormType.UserCenterForm);
             else
                 this.Invoke(new EventHandler((obj, ev) =>
                 {
@@ -111,7 +111,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
         private void guestLbl_Click(object sender, EventArgs e)
         {
             if (Cache.Login && !string.IsNullOrWhiteSpace(Cache.Token))
-                Show(FormType.UserCenterType);
+                Show(FormType.UserCenterForm);
             else
                 this.Invoke(new EventHandler((obj, ev) =>
                 {
@@ -134,13 +134,13 @@ namespace sw_fa_prod_selector_online.UI.Forms
             // Any other FormType leaves the panel unchanged.
             switch (formType)
             {
-                case FormType.UserCenterType:
+                case FormType.UserCenterForm:
                     UserCenterForm userCenterForm = new UserCenterForm() { TopLevel = false, Dock = DockStyle.Fill };
                     bottomPanel.Controls.Clear();
                     bottomPanel.Controls.Add(userCenterForm);
                     userCenterForm.Show();
                     break;
-                case FormType.SetUpFormType:
+                case FormType.SetUpForm:
                     SetUpForm setUpForm = new SetUpForm() { TopLevel = false, Dock = DockStyle.Fill };
                     bottomPanel.Controls.Clear();
                     bottomPanel.Controls.Add(setUpForm);
@@ -213,7 +213,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             {
                 // Only token expiry shows a message. The owner is a new TopMost form so the box
                 // appears above the host window.
-                if (outType == LogOutType.token)
+                if (outType == LogOutType.TokenLostEfficacy)
                     MessageBox.Show(new Form() { TopMost = true, StartPosition = FormStartPosition.CenterParent }, "Token失效了！");
 
                 // The logout call runs on the thread pool. The continuation clears the cache
@@ -235,7 +235,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                LogHelper.WriteLog(this.GetType().Name, "LogOut:" + ex.Message, ex, LogType.error);
+                LogHelper.WriteLog(this.GetType().Name, "LogOut:" + ex.Message, ex, LogType.Error);
                 Reset();
             }
         }
@@ -258,7 +258,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Closing the main window logs out as a close, so no expiry message is shown.
-            LogOut(LogOutType.close);
+            LogOut(LogOutType.LogOut);
         }
     }
 }

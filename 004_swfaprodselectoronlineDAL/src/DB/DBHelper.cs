@@ -10,6 +10,6 @@ namespace sw_fa_prod_selector_online.DAL.DB
         /// Built once at type load from the program folder; the database file sits in a DB
         /// subfolder beside the executable.
         /// </summary>
-        public static string SelectorConnStr = $"data source={_programPathHelper.GetProgramPath()}\\DB\\sw-fa-prod-selector-online.db;version=3;";
+        public static string SelectorConnStr = $"data source={System.IO.Path.Combine(_programPathHelper.GetProgramPath(), "DB", "sw-fa-prod-selector-online.db")};version=3;";
     }
 }

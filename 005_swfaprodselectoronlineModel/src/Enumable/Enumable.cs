@@ -178,6 +178,10 @@ namespace sw_fa_prod_selector_online.Model.Enumable
         /// <summary>
         /// PDF文件夹
         /// </summary>
-        PreviewPDF = 5
+        PreviewPDF = 5,
+        模型缓存文件夹,
+        模型插件,
+        临时模型文件夹,
+        语音文件夹
     }
 }

@@ -57,7 +57,11 @@ namespace sw_fa_prod_selector_online.Model.Enumable
         /// <summary>
         /// 参数过滤面板
         /// </summary>
-        ParameterFilterForm
+        ParameterFilterForm,
+        ModelType,
+        ProdType,
+        Result,
+        Login
 
     }
 
@@ -135,7 +139,8 @@ namespace sw_fa_prod_selector_online.Model.Enumable
         Debug,
         Warn,
         Error,
-        Info
+        Info,
+        AppOpen
     }
 
     /// <summary>
