@@ -32,8 +32,8 @@ namespace sw_fa_prod_selector_online.BLL.Builder
         }
 
         /// <summary>
-        /// Create and update times are both set from one call's local clock, formatted with the
-        /// current culture's default string.
+        /// Create and update times are both set from one call's local clock; the create time is
+        /// written as yyyy-MM-dd HH:mm:ss, so that DeleteByTime's DATE() can read it.
         /// </summary>
         public bool Create(string modelName, string ossId, string modelPath, string requestKey)
         {
@@ -43,7 +43,7 @@ namespace sw_fa_prod_selector_online.BLL.Builder
                 OssId = ossId,
                 RequestKey = requestKey,
                 ModelPath = modelPath,
-                CreateTime = DateTime.Now.ToString(),
+                CreateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
                 UpdateTime = DateTime.Now.ToString(),
 
             };
