@@ -4,13 +4,11 @@ using System.Net;
 using System.Collections.Generic;
 using Auto3dBuilderServer.core;
 using Auto3dBuilderServer.core.function;
-using Auto3dBuilderServer.Enumable;
 using Auto3dBuilderServer.tools;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using System.Diagnostics;
 using Newtonsoft.Json;
-using Auto3dBuilderServer.Interface;
 using System.Threading;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
@@ -156,7 +154,7 @@ namespace AlnoTo
 
         private ModelDoc2 openSwFile(string filePath)
         {
-            object oArgs = null;
+            string oArgs = null;
             int nErrors = 0;
             int nWarnings = 0;
             ModelDoc2 swDoc;

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 
 namespace AlnoTo.Extend
@@ -13,17 +14,17 @@ namespace AlnoTo.Extend
         /// <returns></returns>
         public string GetProgramPath()
         {
-            var runPath = this.GetType().Assembly.Location.Split('\\');
+            var runPath = this.GetType().Assembly.Location.Split('\\', Path.DirectorySeparatorChar);
             // Drops the last segment, the assembly file name. For example, C:\a\b\x.dll becomes
             // C:\a\b.
             runPath = runPath.Take(runPath.Count() - 1).ToArray();
             var programPath = string.Empty;
             for (var i = 0; i < runPath.Length; i++)
             {
-                programPath += runPath[i] + "\\";
+                programPath += runPath[i] + Path.DirectorySeparatorChar;
             }
             // Each segment was given a trailing backslash, so the last one is trimmed off again.
-            return programPath.TrimEnd('\\');
+            return programPath.TrimEnd(Path.DirectorySeparatorChar);
         }
     }
 }

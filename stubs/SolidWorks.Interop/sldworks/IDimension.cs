@@ -8,7 +8,7 @@ namespace SolidWorks.Interop.sldworks
     /// COM interop view of a model dimension; each member is bound by its dispatch id, so the ids
     /// must match the SolidWorks type library.
     /// </summary>
-    [ComImport, TypeIdentifier, Guid("83A33D3A-27C5-11CE-BFD4-00400513BB57")]
+    [ComImport, Guid("83A33D3A-27C5-11CE-BFD4-00400513BB57")]
     public interface IDimension
     {
         /// <summary>

@@ -8,7 +8,7 @@ namespace SolidWorks.Interop.sldworks
     /// COM interop view of the SolidWorks application. Only members declared here can be called
     /// through this interface, and each dispatch id must match the type library.
     /// </summary>
-    [ComImport, Guid("83A33D22-27C5-11CE-BFD4-00400513BB57"), TypeIdentifier]
+    [ComImport, Guid("83A33D22-27C5-11CE-BFD4-00400513BB57")]
     public interface ISldWorks
     {
         [DispId(1)]
