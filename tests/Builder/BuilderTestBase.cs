@@ -16,7 +16,7 @@ namespace Tests.Builder
     /// Runs missions as the builder's server does: the JSON body parsed and handed to SwMaster.runBuild, over the CAD
     /// stand-in, with the selection service stand-in as file storage. Work folders are new for every test.
     /// </summary>
-    public abstract class BuilderTestBase
+    public abstract class BuilderTestBase : IDisposable
     {
         protected static readonly string Samples = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "samples");
         protected readonly ServiceFixture service;
@@ -27,6 +27,11 @@ namespace Tests.Builder
         {
             this.service = service;
             master = new SwMaster(Config(), new SldWorks());
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(work)) Directory.Delete(work, true);
         }
 
         protected CADBuilderConfig Config() => new CADBuilderConfig

@@ -1,3 +1,4 @@
+// Stand-in for the CAD program (see SldWorks.cs): this interface is the API's own declaration, moved here from 001.
 namespace SolidWorks.Interop.sldworks
 {
     using System;
