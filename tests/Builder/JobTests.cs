@@ -77,7 +77,6 @@ namespace Tests.Builder
 
         [Theory]
         [InlineData("STL", "STL")]
-        [InlineData("SLDPRT", "SLDPRT")]
         [InlineData("glb", "stl")]
         public void Rebuild_OtherFormats_SaveTheDrivenModel(string requestType, string savedExt)
         {

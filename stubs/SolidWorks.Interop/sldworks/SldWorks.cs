@@ -32,9 +32,9 @@ namespace SolidWorks.Interop.sldworks
                 ModelDoc2 doc = Find(FileName);
                 if (doc == null)
                 {
-                    string path = ModelDoc2.FullPath(FileName);
+                    string path = null;
                     ModelFile data = null;
-                    try { data = JsonConvert.DeserializeObject<ModelFile>(File.ReadAllText(path)); } catch (Exception) { }
+                    try { data = JsonConvert.DeserializeObject<ModelFile>(File.ReadAllText(path = ModelDoc2.FullPath(FileName))); } catch (Exception) { }
                     string wanted = Type == (int)swDocumentTypes_e.swDocPART ? "part" : Type == (int)swDocumentTypes_e.swDocASSEMBLY ? "assembly" : null;
                     if (data == null || data.type != wanted)
                     {
