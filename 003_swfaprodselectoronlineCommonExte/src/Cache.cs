@@ -49,6 +49,11 @@ namespace sw_fa_prod_selector_online.Common.Extend
 
         public static SWPlugBaseRes swPlugBase = null; //插件的信息
 
+        /// <summary>
+        /// 插件基础信息 from the local database (logo, about, terms, website); filled by the add-in's start.
+        /// </summary>
+        public static PlugBase PlugBase = null;
+
         public static PublishRecord PublishRecord= new PublishRecord();//发布记录
 
 

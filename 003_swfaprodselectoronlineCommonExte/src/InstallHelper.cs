@@ -197,10 +197,10 @@ namespace sw_fa_prod_selector_online.Common.Extend {
         /// Only the 64-bit framework folder is searched, so 32-bit-only machines find no RegAsm and
         /// get null.
         /// </summary>
-        private static string mRegAsmWindowsPath = @"Microsoft.NET\Framework64";
+        private static string mRegAsmWindowsPath = Path.Combine("Microsoft.NET", "Framework64");
         private static string LocateRegAsm() {
             var results = new List<string>();
-            FindByFilename(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), InstallHelper.mRegAsmWindowsPath), null, mRegAsmFilename, results);
+            FindByFilename(Path.GetFullPath(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), InstallHelper.mRegAsmWindowsPath)), null, mRegAsmFilename, results);
             if (results?.Count > 0) {
                 // The last match after a recursive walk is taken, normally the newest framework
                 // version folder by enumeration order.
