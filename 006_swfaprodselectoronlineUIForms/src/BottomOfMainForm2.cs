@@ -1,4 +1,4 @@
-using sw_fa_prod_selector_online.Common.Api;
+using Newtonsoft.Json;
 using sw_fa_prod_selector_online.Common.Extend;
 using sw_fa_prod_selector_online.Model.APIReq;
 using sw_fa_prod_selector_online.Model.APIRes;
@@ -95,6 +95,27 @@ namespace sw_fa_prod_selector_online.UI.Forms
         public void InitData(RefleshType refleshType)
         {
 
+        }
+
+        /// <summary>
+        /// 获取目录树: the merchant's categories and products into the cache, once; left null when the service fails.
+        /// </summary>
+        private async Task GetAllMesAsync()
+        {
+            if (Cache.CategoryInfoRes != null) return;
+            var resDatas = await APIHelper.GetCategorysAsync(Cache.MerchantId);
+            if (resDatas != null && resDatas.success && resDatas.data != null)
+                Cache.CategoryInfoRes = JsonConvert.DeserializeObject<CategoryInfoRes>(resDatas.data.ToString());
+        }
+
+        /// <summary>
+        /// 根据目录ID查询: the category's child categories and products; null when the service fails.
+        /// </summary>
+        private async Task<QueryByCategoryIdRes> QueryByCategoryIdAsync(string merchantId, string brandId, string categoryId, int pageNum, int pageSize)
+        {
+            var resDatas = await APIHelper.QueryByCategoryIdAsync(merchantId, brandId, categoryId, pageNum, pageSize);
+            if (resDatas == null || !resDatas.success || resDatas.data == null) return null;
+            return JsonConvert.DeserializeObject<QueryByCategoryIdRes>(resDatas.data.ToString());
         }
 
         /// <summary>

@@ -158,8 +158,14 @@ namespace sw_fa_prod_selector_online.UI.Forms
         /// <summary>
         /// 获取产品结果
         /// </summary>
-        public void GetBottomPanelOfMainForm(BottomPanelOfMainFormType formType, string productId, SearchData searchData)
+        public void GetBottomPanelOfMainForm(BottomPanelOfMainFormType formType, string productId, SearchData searchData = null)
         {
+            // Without catalogue data or a sign-in, the login window opens as the person icon opens it; the panel stays.
+            if (formType == BottomPanelOfMainFormType.Login)
+            {
+                personPic_Click(this, EventArgs.Empty);
+                return;
+            }
             bottomPanel.Controls.Clear();
             // The loader is added first and closed only after the target form has been shown.
             LoaderForm loaderForm = new LoaderForm() { TopLevel = false };
