@@ -61,9 +61,9 @@ namespace sw_fa_prod_selector_online.UI.Forms
         private void InitResult()
         {
             var topPanel = new Panel { Dock = DockStyle.Top, Height = 140 };
-            var backBtn = new Button { Name = "backBtn", Text = "< 返回", Location = new Point(10, 8), Size = new Size(70, 26) };
+            var backBtn = new Button { Name = "backBtn", Text = "< 返回", Location = new Point(10, 6), Size = new Size(80, 28) };
             backBtn.Click += backBtn_Click;
-            collectProductBtn = new Button { Name = "collectProductBtn", Text = "收藏产品", Location = new Point(430, 8), Size = new Size(100, 26) };
+            collectProductBtn = new Button { Name = "collectProductBtn", Text = "收藏产品", Location = new Point(430, 6), Size = new Size(100, 28) };
             collectProductBtn.Click += collectProductBtn_Click;
             var picture = new PictureBox { Name = "productPic", Location = new Point(10, 40), Size = new Size(90, 90), SizeMode = PictureBoxSizeMode.Zoom, BackgroundImage = global::sw_fa_prod_selector_online.UI.Properties.Resources.empty_03, BackgroundImageLayout = ImageLayout.Zoom };
             nameLbl = new Label { Name = "nameLbl", Location = new Point(110, 40), Size = new Size(420, 24), Font = new Font(Font.FontFamily, 11F, FontStyle.Bold) };
