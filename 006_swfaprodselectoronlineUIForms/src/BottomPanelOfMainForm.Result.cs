@@ -315,11 +315,11 @@ namespace sw_fa_prod_selector_online.UI.Forms
         }
 
         /// <summary>
-        /// Every attribute value of the order: chosen, typed and the only ones left.
+        /// Every attribute value of the order by attribute mark: chosen, typed and the only ones left.
         /// </summary>
-        private List<AttributeSelectorList> Values()
+        private Dictionary<string, string> Values()
         {
-            return Cache.ProductSelectionRes.productCodeAttributeList.Select(x => new AttributeSelectorList { attributeId = x.attributeMark, value = ValueOf(x.attributeMark) }).Where(x => x.value != null).ToList();
+            return Cache.ProductSelectionRes.productCodeAttributeList.Select(x => x.attributeMark).Distinct().Where(x => ValueOf(x) != null).ToDictionary(x => x, ValueOf);
         }
 
         private void backBtn_Click(object sender, EventArgs e)
@@ -392,7 +392,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 pattern = fullModel,
                 codeName = patterns[0].codeName,
                 swVersionId = Cache.PublishRecord?.Id,
-                attributeSelectorList = Values().ToArray(),
+                attributeSelectorList = Values().Select(x => new AttributeSelectorList { attributeId = Cache.ProductSelectionRes.productCodeAttributeList.First(a => a.attributeMark == x.Key).attributeId, value = x.Value }).ToArray(),
                 recordId = _recordId
             });
             if (resDatas == null || !resDatas.success || string.IsNullOrWhiteSpace(resDatas.data?.ToString()))
@@ -432,7 +432,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     {
                         product_code = fullModel,
                         is_download_request = 1,
-                        attr_info = Values().Select(x => new AttrInfoReq { name = x.attributeId, value = x.value }).ToArray()
+                        attr_info = Values().Select(x => new AttrInfoReq { name = x.Key, value = x.Value }).ToArray()
                     }
                 });
                 if (resDatas == null || !resDatas.success || resDatas.data == null)

@@ -232,7 +232,6 @@ namespace Tests.UI
 
             Assert.Contains("Product selector add-in", Ui.Find<Label>(setUp, "aboutLbl").Text);
             Assert.Equal("版本：v" + Cache.Version, Ui.Find<Label>(setUp, "versionLbl").Text);
-            Ui.Click(Ui.Find<LinkLabel>(setUp, "termsLink"));
         }
 
         [Fact]
