@@ -83,11 +83,20 @@ namespace Tests.UI
         /// <summary>The panel the main window shows now.</summary>
         public static T Panel<T>() where T : Form => MainForm.mainForm.bottomPanel.Controls.OfType<T>().Last();
 
+        /// <summary>
+        /// Closes the windows and lets the add-in's background calls (log uploads read the settings file the
+        /// service fixture rewrites) finish before the next test.
+        /// </summary>
         public static void CloseAll()
         {
             Boxes?.Dispose();
             foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
-            Application.DoEvents();
+            var end = DateTime.Now.AddMilliseconds(300);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
         }
     }
 }
