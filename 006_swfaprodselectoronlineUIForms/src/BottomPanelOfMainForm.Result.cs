@@ -108,7 +108,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 descriptionLbl.Text = (string.IsNullOrWhiteSpace(productInfo.brandName) ? string.Empty : productInfo.brandName + "\r\n") + productInfo.description;
                 if (!string.IsNullOrWhiteSpace(productInfo.productLogo)) picture.LoadAsync(productInfo.productLogo);
                 ShowCollected();
-                if (Cache.ProductSelectionRes?.codePatterLineVOList == null || Cache.ProductSelectionRes.productCodeAttributeList == null)
+                if (Cache.ProductSelectionRes?.codePatterLineVOList == null || Cache.ProductSelectionRes.codePatterLineVOList.Length == 0 || Cache.ProductSelectionRes.productCodeAttributeList == null)
                 {
                     codeLbl.Text = "该产品暂无选型数据";
                     return;
