@@ -236,7 +236,8 @@ namespace Tests.Service
                 string path = TempFile("m.sldprt");
                 await APIHelper.DownLoadModelAsync("http://127.0.0.1:1/files/seed/SCA.sldprt", path);
                 Assert.False(File.Exists(path));
-                string log = File.ReadAllText(logFile).Substring((int)logStart);
+                byte[] logBytes = File.ReadAllBytes(logFile);
+                string log = System.Text.Encoding.UTF8.GetString(logBytes, (int)logStart, logBytes.Length - (int)logStart);
                 Assert.Contains("获取目录树：", log);
                 Assert.Contains("下载模型失败：", log);
             }

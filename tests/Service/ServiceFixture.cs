@@ -42,15 +42,27 @@ namespace Tests.Service
         }
 
         /// <summary>Points APIDomain at base + "/api/" and LoginUrl at base + "/login".</summary>
+        /// Retried while a background log upload of the add-in holds the file open.
         public void PointAt(string baseUrl)
         {
-            var doc = XDocument.Load(configFile);
-            foreach (var add in doc.Descendants("add"))
+            for (int tries = 0; ; tries++)
             {
-                if ((string)add.Attribute("key") == "APIDomain") add.SetAttributeValue("value", baseUrl + "/api/");
-                if ((string)add.Attribute("key") == "LoginUrl") add.SetAttributeValue("value", baseUrl + "/login");
+                try
+                {
+                    var doc = XDocument.Load(configFile);
+                    foreach (var add in doc.Descendants("add"))
+                    {
+                        if ((string)add.Attribute("key") == "APIDomain") add.SetAttributeValue("value", baseUrl + "/api/");
+                        if ((string)add.Attribute("key") == "LoginUrl") add.SetAttributeValue("value", baseUrl + "/login");
+                    }
+                    doc.Save(configFile);
+                    return;
+                }
+                catch (IOException) when (tries < 100)
+                {
+                    System.Threading.Thread.Sleep(20);
+                }
             }
-            doc.Save(configFile);
         }
 
         public void Dispose()
