@@ -42,20 +42,26 @@ namespace Tests.Service
         }
 
         /// <summary>Points APIDomain at base + "/api/" and LoginUrl at base + "/login".</summary>
-        /// Retried while a background log upload of the add-in holds the file open.
         public void PointAt(string baseUrl)
+        {
+            var doc = XDocument.Parse(original);
+            foreach (var add in doc.Descendants("add"))
+            {
+                if ((string)add.Attribute("key") == "APIDomain") add.SetAttributeValue("value", baseUrl + "/api/");
+                if ((string)add.Attribute("key") == "LoginUrl") add.SetAttributeValue("value", baseUrl + "/login");
+            }
+            Write(doc.ToString());
+        }
+
+        /// Retried while a background log upload of the add-in holds the file open: Mono empties the file before it
+        /// finds the file shared, so each try writes the whole text again.
+        private void Write(string text)
         {
             for (int tries = 0; ; tries++)
             {
                 try
                 {
-                    var doc = XDocument.Load(configFile);
-                    foreach (var add in doc.Descendants("add"))
-                    {
-                        if ((string)add.Attribute("key") == "APIDomain") add.SetAttributeValue("value", baseUrl + "/api/");
-                        if ((string)add.Attribute("key") == "LoginUrl") add.SetAttributeValue("value", baseUrl + "/login");
-                    }
-                    doc.Save(configFile);
+                    File.WriteAllText(configFile, text);
                     return;
                 }
                 catch (IOException) when (tries < 100)
@@ -67,7 +73,7 @@ namespace Tests.Service
 
         public void Dispose()
         {
-            File.WriteAllText(configFile, original);
+            Write(original);
             Server.Stop();
         }
     }
