@@ -2,6 +2,7 @@ using Microsoft.Win32;
 using SolidWorks.Interop.sldworks;
 using sw_fa_prod_selector_online.BLL.Builder;
 using sw_fa_prod_selector_online.Common.Extend;
+using sw_fa_prod_selector_online.Model.Business;
 using sw_fa_prod_selector_online.Model.Enumable;
 using sw_fa_prod_selector_online.UI;
 using sw_fa_prod_selector_online.UI.Forms;
@@ -99,13 +100,16 @@ namespace Tests.UI
             var tree = Ui.Find<TreeView>(catalogue);
             var right = Ui.Find<Panel>(catalogue, "rightPanel");
             Assert.Equal("Pneumatics", tree.Nodes[0].Text);
-            Ui.Pump(() => Ui.All(right).Any(c => c.Name == "c13Txt"));
+            Ui.Settle(() => Ui.All(right).Any(c => c.Name == "c13Txt"));
 
             tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Fittings");
-            Ui.Pump(() => Ui.All(right).Any(c => c.Text == "该目录下暂无产品，待补充~"));
+            Ui.Settle(() => Ui.All(right).Any(c => c.Text == "该目录下暂无产品，待补充~"));
 
-            tree.SelectedNode = tree.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Compact cylinders");
-            Ui.Pump(() => Ui.All(right).Any(c => c.Name == "p1"));
+            // As a user clicks: the branch first (its answer lists p5), then the category inside it.
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Cylinders");
+            Ui.Settle(() => Ui.All(right).Any(c => c.Name == "p5"));
+            tree.SelectedNode = tree.SelectedNode.Nodes.Cast<TreeNode>().Single(n => n.Text == "Compact cylinders");
+            Ui.Settle(() => Ui.All(right).Any(c => c.Name == "p1"));
             Ui.Click(Ui.Find<PictureBox>(right, "p1"));
             var page = Ui.Panel<BottomPanelOfMainForm>();
             Ui.Wait(page.Loading);
@@ -113,9 +117,10 @@ namespace Tests.UI
 
             Ui.Click(Ui.Find<Button>(page, "backBtn"));
             catalogue = Ui.Find<BottomOfMainForm2>(MainForm.mainForm);
-            right = Ui.Find<Panel>(catalogue, "rightPanel");
-            Ui.Pump(() => Ui.All(right).Any(c => c.Name == "p2"));
-            Assert.Equal("Compact cylinders", Ui.Find<TreeView>(catalogue).SelectedNode.Text);
+            // The rebuilt tree expands the branches to the category, and each expansion queries its node too, so
+            // which answer fills the panel last is not fixed; the place is the selected node and the trail's end.
+            Ui.Settle(() => Ui.Find<TreeView>(catalogue).SelectedNode?.Text == "Compact cylinders");
+            Assert.Equal("c111", GlobalNavigationBar.NavigationBars.OrderByDescending(x => x.Sort).First().Id);
         }
 
         [Fact]

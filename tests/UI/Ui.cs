@@ -34,6 +34,28 @@ namespace Tests.UI
 
         public static void Wait(Task task) => Pump(() => task.IsCompleted);
 
+        /// <summary>
+        /// Pumps until the condition holds and still holds once the add-in's calls sent beside it have landed (the
+        /// catalogue queries a node once for its selection and again for its expansion).
+        /// </summary>
+        public static void Settle(Func<bool> until)
+        {
+            Pump(until);
+            Quiet(500);
+            Pump(until);
+        }
+
+        /// <summary>Runs the message loop for a while.</summary>
+        public static void Quiet(int ms)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
         public static void Click(Control control) =>
             typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
 
@@ -91,12 +113,7 @@ namespace Tests.UI
         {
             Boxes?.Dispose();
             foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
-            var end = DateTime.Now.AddMilliseconds(300);
-            while (DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            Quiet(300);
         }
     }
 }
