@@ -77,7 +77,7 @@ namespace Tests.Builder
 
         [Theory]
         [InlineData("STL", "STL")]
-        [InlineData("glb", "stl")]
+        [InlineData("GLB", "stl")]
         public void Rebuild_OtherFormats_SaveTheDrivenModel(string requestType, string savedExt)
         {
             object mission = PartRebuild(requestType);
@@ -149,6 +149,10 @@ namespace Tests.Builder
             var model = JObject.Parse(File.ReadAllText(output));
             Assert.Equal(0.015, Dim(model, "D1@凸台-拉伸1"), 6);
             Assert.Equal(equationsLeft, model["configurations"][0]["equations"].Count());
+
+            JObject after = Run(PartRebuild("SLDPRT"), out res);
+            Assert.Equal(ModelBuildResult.Success, res);
+            Assert.Equal("普通碳钢", (string)after["modelProperties"]["material"]);
         }
 
         [Fact]

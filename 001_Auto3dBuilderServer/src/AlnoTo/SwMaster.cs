@@ -561,7 +561,7 @@ namespace AlnoTo
             string task2 = "";
 
             string fileName1 = Path.GetFileName(targetFileName);
-            if (requestType== "glb" && !File.Exists(targetFileName))
+            if (requestType.ToUpper() == "GLB" && !File.Exists(targetFileName))
             {
                 targetFileName = stlFileName;
             }
@@ -692,6 +692,8 @@ namespace AlnoTo
             Json[] properities = new Json[0];
             //处理进程id
             processId = this.swApp.GetProcessID();
+            // 插件模式的设置只用于本次建模，不改动服务的设置
+            CADBuilderConfig config = this.config;
             config.matLibPath = "";
             config.SWedition = "2020";
             config.maxAssemblyProcess = "10";

@@ -23,7 +23,7 @@ namespace AlnoTo.Extend
             {
                 programPath += runPath[i] + Path.DirectorySeparatorChar;
             }
-            // Each segment was given a trailing backslash, so the last one is trimmed off again.
+            // Each segment was given a trailing separator, so the last one is trimmed off again.
             return programPath.TrimEnd(Path.DirectorySeparatorChar);
         }
     }
