@@ -14,12 +14,13 @@ namespace Tests
         }
 
         [Fact]
-        public void EmptyOrBrokenExpressionGivesDefault()
+        public void EmptyBrokenOrNonBooleanExpressionGivesDefault()
         {
             Assert.Equal("", MathevalHelper.MathEvalRetStr(""));
             Assert.Equal("", MathevalHelper.MathEvalRetStr("1+*"));
             Assert.False(MathevalHelper.MathEvalRetBool("   "));
             Assert.False(MathevalHelper.MathEvalRetBool("(2>"));
+            Assert.False(MathevalHelper.MathEvalRetBool("4*5"));
         }
     }
 }

@@ -21,6 +21,7 @@ namespace org.matheval
             object result = new DataTable().Compute(_formula, null);
             if (result == null || result is DBNull) throw new InvalidOperationException("Expression has no value: " + _formula);
             if (typeof(T) == typeof(string)) return (T)(object)Convert.ToString(result, CultureInfo.InvariantCulture);
+            if (typeof(T) == typeof(bool) && !(result is bool)) throw new InvalidCastException("Expression is not a boolean: " + _formula);
             return (T)Convert.ChangeType(result, typeof(T), CultureInfo.InvariantCulture);
         }
     }
