@@ -66,7 +66,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     // same image AfterSelect gives the selected node.
                     menuTree.Nodes[0].ImageIndex = 1;
 
-                    // ReturnLoad restores the position from the trail. FirstLoad and any other
+                    // Return restores the position from the trail. NavigateTo and any other
                     // value start the trail at the root.
                     switch (refleshType)
                     {

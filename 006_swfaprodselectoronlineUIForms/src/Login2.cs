@@ -62,6 +62,8 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 }
                 catch (Exception ex)
                 {
+                    // The control that failed to start is taken off the form, so the window stays open.
+                    webView21?.Dispose();
                     LogHelper.WriteLog(this.GetType().Name, "打开登录失败：" + ex.Message, ex, LogType.Error);
                 }
             }

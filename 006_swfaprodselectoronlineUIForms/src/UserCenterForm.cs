@@ -47,7 +47,8 @@ namespace sw_fa_prod_selector_online.UI.Forms
             tabControl.TabPages.Add(modelPage);
             Controls.Add(tabControl);
             Controls.Add(topPanel);
-            Loading = ReloadAsync();
+            // The fetch starts once the form is shown in the panel, so a refused token's reset clears it away.
+            Load += (s, e) => Loading = ReloadAsync();
         }
 
         /// <summary>

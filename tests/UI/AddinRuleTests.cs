@@ -5,6 +5,8 @@ using sw_fa_prod_selector_online.Common.Extend;
 using sw_fa_prod_selector_online.Model.Enumable;
 using sw_fa_prod_selector_online.UI.Forms;
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -154,6 +156,34 @@ namespace Tests.UI
             Assert.False(Cache.Login);
             Assert.Equal("登录", MainForm.mainForm.guestLbl.Text);
             Assert.Contains(":登录失败,请重试！", Ui.Boxes.Texts);
+        }
+
+        [Fact]
+        public void Logo_ConfiguredBesideTheAddinLoadsWithOrWithoutALeadingSlash()
+        {
+            Ui.Start();
+            string dir = Path.Combine(new ProgramPathHelper().GetProgramPath(), "img");
+            Directory.CreateDirectory(dir);
+            using (var png = new Bitmap(8, 8)) png.Save(Path.Combine(dir, "logo.png"), ImageFormat.Png);
+            var logo = Ui.Find<PictureBox>(MainForm.mainForm, "logoPictureBox");
+            foreach (var path in new[] { "img/logo.png", "/img/logo.png" })
+            {
+                logo.Image = null;
+                Cache.PlugBase.Logo = path;
+                MainForm.mainForm.SetLogo();
+                Assert.NotNull(logo.Image);
+            }
+        }
+
+        [Fact]
+        public void SignIn_WindowWhoseBrowserCannotStartStaysOpenAndTheAddinRunsOn()
+        {
+            Ui.Start();
+            Ui.Click(Ui.Find<PictureBox>(MainForm.mainForm, "personPic"));
+            Ui.Quiet(1000);
+            var login = Application.OpenForms["Login2"];
+            Assert.NotNull(login);
+            Assert.Empty(login.Controls.OfType<Microsoft.Web.WebView2.WinForms.WebView2>());
         }
     }
 }
