@@ -73,15 +73,13 @@ namespace sw_fa_prod_selector_online.UI.Forms
             var bottomPanel = new Panel { Dock = DockStyle.Bottom, Height = 110 };
             codeLbl = new Label { Name = "codeLbl", Location = new Point(10, 5), Size = new Size(520, 22), Font = new Font(Font.FontFamily, 10F, FontStyle.Bold), ForeColor = Color.FromArgb(0, 120, 215) };
             msgLbl = new Label { Name = "msgLbl", Location = new Point(10, 28), Size = new Size(520, 36), ForeColor = Color.Firebrick };
-            var resetBtn = new Button { Name = "resetBtn", Text = "重置", Location = new Point(10, 70), Size = new Size(80, 28) };
-            resetBtn.Click += (s, e) => { choices.Clear(); inputs.Clear(); msgLbl.Text = string.Empty; Analy(); };
             collectModelBtn = new Button { Name = "collectModelBtn", Text = "收藏型号", Location = new Point(150, 70), Size = new Size(120, 28), Enabled = false };
             collectModelBtn.Click += collectModelBtn_Click;
             buyBtn = new Button { Name = "buyBtn", Text = "购买", Location = new Point(280, 70), Size = new Size(120, 28), Enabled = false };
             buyBtn.Click += buyBtn_Click;
             modelBtn = new Button { Name = "modelBtn", Text = "3D模型", Location = new Point(410, 70), Size = new Size(120, 28), Enabled = false };
             modelBtn.Click += modelBtn_Click;
-            bottomPanel.Controls.AddRange(new Control[] { codeLbl, msgLbl, resetBtn, collectModelBtn, buyBtn, modelBtn });
+            bottomPanel.Controls.AddRange(new Control[] { codeLbl, msgLbl, collectModelBtn, buyBtn, modelBtn });
 
             attributePanel = new FlowLayoutPanel { Name = "attributePanel", Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false, BorderStyle = BorderStyle.FixedSingle };
             Controls.Add(attributePanel);

@@ -61,7 +61,6 @@ namespace sw_fa_prod_selector_online.UI
             {
                 addIn.SetValue(null, 0);
                 addIn.SetValue("Title", "sw-fa-prod-selector-online/" + Cache.Mark);
-                addIn.SetValue("Description", "sw-fa-prod-selector-online");
             }
             using (var startup = Registry.CurrentUser.CreateSubKey("SOFTWARE\\SolidWorks\\AddInsStartup\\" + guid))
             {

@@ -13,7 +13,7 @@ namespace RegAsm
     {
         public static int Main(string[] args)
         {
-            bool unregister = args.Any(a => a.Equals("/unregister", StringComparison.OrdinalIgnoreCase) || a.Equals("/u", StringComparison.OrdinalIgnoreCase));
+            bool unregister = args.Any(a => a.Equals("/unregister", StringComparison.OrdinalIgnoreCase));
             // Switches are "/" and a word; anything else (a Unix path starts with "/" too) is the file.
             string file = args.FirstOrDefault(a => !(a.StartsWith("/") && a.IndexOfAny(new[] { '/', '\\', '.' }, 1) < 0));
             if (file == null)

@@ -1,3 +1,4 @@
+// Console start of the stand-in for the merchant's selection service (see Server.cs), which cannot be had here.
 using System;
 using System.IO;
 using System.Threading;

@@ -20,16 +20,16 @@ namespace SelectorService
     public class Server
     {
         /// <summary>The key APIHelper.GetSign signs with: sign = MD5(requestId + key).</summary>
-        public const string SignKey = "YOUR_APP_KEY";
+        private const string SignKey = "YOUR_APP_KEY";
 
         /// <summary>http://127.0.0.1:port, without a slash at the end.</summary>
         public readonly string Base;
         public readonly Dictionary<string, JObject> Tokens = new Dictionary<string, JObject>();
-        public readonly Dictionary<string, List<JObject>> ProductCollects = new Dictionary<string, List<JObject>>();
-        public readonly Dictionary<string, List<JObject>> ModelCollects = new Dictionary<string, List<JObject>>();
+        private readonly Dictionary<string, List<JObject>> ProductCollects = new Dictionary<string, List<JObject>>();
+        private readonly Dictionary<string, List<JObject>> ModelCollects = new Dictionary<string, List<JObject>>();
         public readonly ConcurrentQueue<JObject> Logs = new ConcurrentQueue<JObject>();
         public readonly ConcurrentQueue<JObject> SelectedRecords = new ConcurrentQueue<JObject>();
-        public readonly Dictionary<string, int> Installs = new Dictionary<string, int>();
+        private readonly Dictionary<string, int> Installs = new Dictionary<string, int>();
         /// <summary>Uploaded files by "id/filename".</summary>
         public readonly ConcurrentDictionary<string, byte[]> Files = new ConcurrentDictionary<string, byte[]>();
 

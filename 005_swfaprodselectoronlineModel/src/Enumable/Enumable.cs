@@ -179,9 +179,21 @@ namespace sw_fa_prod_selector_online.Model.Enumable
         /// PDF文件夹
         /// </summary>
         PreviewPDF = 5,
+        /// <summary>
+        /// 模型缓存文件夹
+        /// </summary>
         模型缓存文件夹,
+        /// <summary>
+        /// 模型插件文件夹
+        /// </summary>
         模型插件,
+        /// <summary>
+        /// 临时模型文件夹
+        /// </summary>
         临时模型文件夹,
+        /// <summary>
+        /// 语音文件夹
+        /// </summary>
         语音文件夹
     }
 }

@@ -58,9 +58,21 @@ namespace sw_fa_prod_selector_online.Model.Enumable
         /// 参数过滤面板
         /// </summary>
         ParameterFilterForm,
+        /// <summary>
+        /// 首页搜索面板
+        /// </summary>
         ModelType,
+        /// <summary>
+        /// 产品目录面板
+        /// </summary>
         ProdType,
+        /// <summary>
+        /// 产品选型面板
+        /// </summary>
         Result,
+        /// <summary>
+        /// 登录窗口
+        /// </summary>
         Login
 
     }
@@ -140,6 +152,9 @@ namespace sw_fa_prod_selector_online.Model.Enumable
         Warn,
         Error,
         Info,
+        /// <summary>
+        /// 打开插件
+        /// </summary>
         AppOpen
     }
 
