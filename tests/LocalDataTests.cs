@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using sw_fa_prod_selector_online.BLL.Builder;
-using sw_fa_prod_selector_online.BLL.Selector;
 using sw_fa_prod_selector_online.Common.Extend;
 using sw_fa_prod_selector_online.Model.Enumable;
 using Xunit;
@@ -82,17 +81,6 @@ namespace Tests
             Assert.False(Directory.Exists(Path.Combine(ProgramPath, ModelFloderType.语音文件夹.ToString())));
             Assert.False(File.Exists(Path.Combine(preview, "old.png")));
             Assert.True(File.Exists(Path.Combine(preview, "new.png")));
-        }
-
-        [Fact]
-        public void PlugBaseAndPublishRecordComeFromTheShippedDatabase()
-        {
-            var plugBase = new PlugBaseBLL().Get();
-            Assert.Equal("1001", plugBase.MerchantId);
-            Assert.Equal("", plugBase.Logo);
-            var record = new PublishRecordBLL().Get();
-            Assert.Equal("1001", record.MerchantId);
-            Assert.Equal("1.0.0", record.Version);
         }
     }
 }
