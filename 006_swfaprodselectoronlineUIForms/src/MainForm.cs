@@ -72,7 +72,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     // The configured logo is relative to the program path, with or without a leading
                     // slash; it is joined to that path with the system separator, e.g. "img/logo.png"
                     // and "/img/logo.png" both become programpath + "/img/logo.png" on Mono.
-                    string programPath = System.IO.Path.Combine(programpath, Cache.PlugBase?.Logo.TrimStart('/', '\\').Replace('/', System.IO.Path.DirectorySeparatorChar).Replace('\\', System.IO.Path.DirectorySeparatorChar));
+                    string programPath = System.IO.Path.Combine(programpath, Cache.PlugBase?.Logo.Replace('\\', '/').TrimStart('/').Replace('/', System.IO.Path.DirectorySeparatorChar));
                     logoPictureBox.Load(programPath);
                 }
                 else

@@ -30,13 +30,12 @@ namespace Tests.Service
         private static T Data<T>(ResDatas res) => JsonConvert.DeserializeObject<T>(res.data.ToString());
 
         /// <summary>The login page's form post, then the token call Login2.LoginAction makes with its reply.</summary>
-        private async Task<LoginCASRes> SignInAsync()
+        private async Task SignInAsync()
         {
             string reply = await new HttpClientHelper().PostJsonFormDataAsync(fx.Base + "/login/with-password",
                 new Dictionary<string, string> { { "account", "demo" }, { "password", "demo123" } });
             var cas = JsonConvert.DeserializeObject<LoginCASRes>(reply);
             Cache.Token = (await APIHelper.GetTokenAsync(cas.data.appId, cas.data.authCode)).data.ToString();
-            return cas;
         }
 
         private static string TempFile(string name) => Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), name);
