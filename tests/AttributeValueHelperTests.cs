@@ -51,7 +51,7 @@ namespace Tests
         [Fact]
         public void CheckValFollowsEachType()
         {
-            Assert.False(AttributeValueHelper.CheckVal(AttributeValueType.Range, "16,25,40~600/1", "40"));
+            Assert.True(AttributeValueHelper.CheckVal(AttributeValueType.Range, "16,25,40~600/1", "40"));
             Assert.True(AttributeValueHelper.CheckVal(AttributeValueType.Range, "16,25,40~600/1", "41"));
             Assert.True(AttributeValueHelper.CheckVal(AttributeValueType.Range, "16,25,40~600/1", "25"));
             Assert.False(AttributeValueHelper.CheckVal(AttributeValueType.Range, "16,25,40~600/1", "601"));

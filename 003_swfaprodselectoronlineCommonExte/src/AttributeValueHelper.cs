@@ -116,10 +116,8 @@ namespace sw_fa_prod_selector_online.Common.Extend
             {
                 case AttributeValueType.Range:
                     RangeModel rangeModel = GetRangeVal(val);
-                    // The lower bound is exclusive here, while AnalyData uses an inclusive MinNum,
-                    // so a value equal to the minimum can pass one check and fail the other. A
-                    // non-numeric checkVal throws.
-                    if (rangeModel.MinNum<Convert.ToDouble(checkVal) && rangeModel.MaxNum >= Convert.ToDouble(checkVal))
+                    // Both bounds are inclusive, as in AnalyData. A non-numeric checkVal throws.
+                    if (rangeModel.MinNum<=Convert.ToDouble(checkVal) && rangeModel.MaxNum >= Convert.ToDouble(checkVal))
                     {
                         isPass = true;
                     }
@@ -297,8 +295,8 @@ namespace sw_fa_prod_selector_online.Common.Extend
         /// <returns></returns>
         public static List<SingleSelectValModel> ToSort(List<SingleSelectValModel> vals)
         {
-            var startNum = vals.Where(x => Char.IsDigit(x.SingleSelectVal[0]));
-            var startEnum = vals.Where(x => !Char.IsDigit(x.SingleSelectVal[0]));
+            var startNum = vals.Where(x => Char.IsDigit(x.SingleSelectVal.FirstOrDefault()));
+            var startEnum = vals.Where(x => !Char.IsDigit(x.SingleSelectVal.FirstOrDefault()));
             var returnNums = new List<SingleSelectValModel>();
             returnNums.AddRange(startNum.OrderBy(x=>double.Parse(Regex.Match(x.SingleSelectVal,@"\d+").Value)).ToList());
             returnNums.AddRange(startEnum.OrderBy(x=>x.SingleSelectVal).ToList());
