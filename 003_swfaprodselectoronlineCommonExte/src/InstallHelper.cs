@@ -38,9 +38,8 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                 if (rk != null) {
                     var flag = false;
                     foreach (var itemKeyName in rk.GetSubKeyNames()) {
-                        // A subkey with no Title value throws here, and the outer catch then
-                        // reports the failure form.
-                        if (rk.OpenSubKey(itemKeyName).GetValue("Title").ToString() == title) {
+                        // Another add-in's subkey may have no Title value; it is not this one.
+                        if (rk.OpenSubKey(itemKeyName).GetValue("Title")?.ToString() == title) {
                             flag = true;
                         }
                     }
@@ -69,7 +68,7 @@ namespace sw_fa_prod_selector_online.Common.Extend {
         /// </summary>
         private static (bool, string) Install(string startPath, string pathName) {
             try {
-                Process p = new Process();
+                using Process p = new Process();
                 p.StartInfo.FileName = LocateRegAsm();
                 // The codebase switch writes the full file path into the registry, so the dll must
                 // stay at startPath after install.
@@ -112,7 +111,7 @@ namespace sw_fa_prod_selector_online.Common.Extend {
         private static (bool, string) Uninstall(string startPath, string pathName) {
             // Unlike Install, no try block here; exceptions reach CheckInstall's catch and give
             // the failure form.
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.FileName = LocateRegAsm();
             p.StartInfo.Arguments = $"/unregister \"{startPath + "\\" + pathName}\"";
             p.StartInfo.Verb = "runas";
@@ -150,9 +149,9 @@ namespace sw_fa_prod_selector_online.Common.Extend {
         public static (bool, string) ChekReg(string path, string name) {
             List<string> keys = new List<string>();
             try {
-                var key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
-                var skey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
-                var rk = key.OpenSubKey(path);
+                using var key = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+                using var skey = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+                using var rk = key.OpenSubKey(path);
                 if (rk == null) {
                     LogHelper.WriteLog("InstallHelper", $"未检测到SolidWorks注册表信息:{path}");
                     return (false, "未检测到SolidWorks注册表信息，请检查是否正确安装SolidWorks软件");
@@ -160,7 +159,8 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                 // 删插件代码
                 foreach (var itemKeyName in rk.GetSubKeyNames()) {
                     //获取此补充插件是否存在
-                    if (rk.OpenSubKey(itemKeyName).GetValue("Title").ToString() == name)
+                    using var itemKey = rk.OpenSubKey(itemKeyName);
+                    if (itemKey.GetValue("Title")?.ToString() == name)
                     {
                         keys.Add(itemKeyName);
                         var regPath = $"SOFTWARE\\SolidWorks\\Addins\\{itemKeyName}";
@@ -171,7 +171,7 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                 }
                 rk.Close();
                 // 删启动代码
-                var srk = skey.OpenSubKey("SOFTWARE\\SolidWorks\\AddInsStartup");
+                using var srk = skey.OpenSubKey("SOFTWARE\\SolidWorks\\AddInsStartup");
                 if (srk != null) {
                     foreach (var itemKeyName in srk.GetSubKeyNames()) {
                         // Startup keys share the add-in's subkey name, so only those collected

@@ -282,6 +282,9 @@ namespace Tests.UI
             Directory.CreateDirectory(Path.Combine(windows, "Microsoft.NET", "Framework64", "v4.0.30319"));
             File.Copy(Path.Combine(dir, "RegAsm.exe"), Path.Combine(windows, "Microsoft.NET", "Framework64", "v4.0.30319", "RegAsm.exe"));
             Registry.LocalMachine.CreateSubKey(@"SOFTWARE\SolidWorks\AddIns").Dispose();
+            // Another add-in registered without a Title value is passed over.
+            var other = @"SOFTWARE\SolidWorks\AddIns\" + Guid.NewGuid().ToString("B");
+            Registry.LocalMachine.CreateSubKey(other).Dispose();
             XmlHelepr.CreateMark("mark.xml", Guid.NewGuid().ToString(), "sw-fa-prod-selector-online/", "1.0.0");
             XmlHelepr.ReadMark("mark.xml");
             var key = @"SOFTWARE\SolidWorks\AddIns\" + typeof(SwAddin).GUID.ToString("B");
@@ -302,6 +305,7 @@ namespace Tests.UI
             finally
             {
                 Environment.CurrentDirectory = cwd;
+                Registry.LocalMachine.DeleteSubKey(other, false);
             }
         }
     }
