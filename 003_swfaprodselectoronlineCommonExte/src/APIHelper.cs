@@ -179,15 +179,16 @@ namespace sw_fa_prod_selector_online.Common.Extend
             try
             {
                 var (requestId, sign) = GetSign();
-                SWPlugBaseReq collectsReq = new SWPlugBaseReq
+                SWPublishRecordReq collectsReq = new SWPublishRecordReq
                 {
                     requestId = requestId,
                     sign = sign,
                     merchantId = merchantId,
+                    applyId = applyId,
                 };
 
                 string strDomain = GetDomain();
-                string strUrl = strDomain + "selectorPlug/plugin/pluginBase";
+                string strUrl = strDomain + "selectorPlug/plugin/publishRecord";
 
                 var strRes = await httpClientHelper.PostJsonAsync(strUrl, JsonConvert.SerializeObject(collectsReq));
 

@@ -56,6 +56,7 @@ namespace SelectorService
             {
                 ["user/user/selectorLogout"] = (true, false, (b, t) => { Tokens.Remove(t); return null; }),
                 ["selectorPlug/plugin/pluginBase"] = (true, true, (b, t) => ((JArray)data["plugBases"]).FirstOrDefault(p => S(p, "merchantId") == S(b, "merchantId")) ?? throw new ApiError(404, "no plug-in of this merchant")),
+                ["selectorPlug/plugin/publishRecord"] = (true, true, (b, t) => ((JArray)data["publishRecords"]).LastOrDefault(p => S(p, "merchantId") == S(b, "merchantId") && (S(b, "applyId") == null || S(p, "applyId") == S(b, "applyId"))) ?? throw new ApiError(404, "no publish record of this plug-in")),
                 ["selector/merchant/queryMerchantInfo"] = (false, true, (b, t) => Merchant(S(b, "merchantId"))),
                 ["selector/category/onlineCategory"] = (false, false, (b, t) => OnlineCategory(S(b, "merchantId"))),
                 ["selector/category/queryByCategoryId"] = (false, false, (b, t) => QueryByCategoryId(b)),

@@ -4,6 +4,7 @@ using sw_fa_prod_selector_online.Model;
 using sw_fa_prod_selector_online.Model.APIReq;
 using sw_fa_prod_selector_online.Model.APIRes;
 using sw_fa_prod_selector_online.Model.Enumable;
+using sw_fa_prod_selector_online.Model.Selector;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +46,8 @@ namespace Tests.Service
         {
             await SignInAsync();
             Assert.Equal("Demo Parts Selector", Data<SWPlugBaseRes>(await APIHelper.GetSWPlugBase("1001")).name);
-            Assert.Equal("pb1", Data<SWPlugBaseRes>(await APIHelper.GetSWPublishRecord("1001", "a1")).id);
+            Assert.Equal("1.0.0", Data<PublishRecord>(await APIHelper.GetSWPublishRecord("1001", "1")).Version);
+            Assert.False((await APIHelper.GetSWPublishRecord("1001", "a1")).success);
             Assert.Equal("sales@merchant.example", Data<MeichantInfoRes>(await APIHelper.GetMerchantInfoAsync("1001")).mailbox);
 
             ValueSelectReq[] Values(string stroke) => new[] { new ValueSelectReq { attributeName = "bore", value = "16" }, new ValueSelectReq { attributeName = "stroke", value = stroke } };
