@@ -39,7 +39,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 // The configuration is read from the App.config file beside the program path
                 // instead of the host process's own config. The file is reopened on every call, so
                 // edits to the domain take effect without a restart.
-                Configuration configuration = ConfigurationManager.OpenExeConfiguration(programPathHelper.GetProgramPath() + "\\App.config");
+                Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = programPathHelper.GetProgramPath() + "\\App.config" }, ConfigurationUserLevel.None);
 
                 string apiDomain = configuration.AppSettings.Settings["APIDomain"].Value;
                 return apiDomain;
@@ -782,7 +782,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 // The domain is read straight from config here, without going through GetDomain.
                 // That keeps a config failure from writing a log entry while a log is being sent.
                 ProgramPathHelper programPathHelper = new ProgramPathHelper();
-                Configuration configuration = ConfigurationManager.OpenExeConfiguration(programPathHelper.GetProgramPath() + "\\App.config");
+                Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = programPathHelper.GetProgramPath() + "\\App.config" }, ConfigurationUserLevel.None);
 
                 string strDomain = configuration.AppSettings.Settings["APIDomain"].Value;
                 string strUrl = strDomain + "selector/plugLog/saveLog";

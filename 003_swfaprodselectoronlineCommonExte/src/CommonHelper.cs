@@ -32,7 +32,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
         {
             try
             {
-                Configuration configuration = ConfigurationManager.OpenExeConfiguration(_programPathHelper.GetProgramPath() + "\\App.config");
+                Configuration configuration = ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = _programPathHelper.GetProgramPath() + "\\App.config" }, ConfigurationUserLevel.None);
                 return configuration.AppSettings.Settings[configType.ToString()]?.Value ?? string.Empty;
             }
             catch (Exception ex)

@@ -11,7 +11,7 @@ namespace Tests.Service
 {
     /// <summary>
     /// One selection service stand-in for the whole run, on a free port. The Common library's APIDomain and
-    /// LoginUrl settings (App.config.config beside its DLL, reread on every call) point at it until the run ends.
+    /// LoginUrl settings (App.config beside its DLL, reread on every call) point at it until the run ends.
     /// </summary>
     public class ServiceFixture : IDisposable
     {
@@ -27,7 +27,7 @@ namespace Tests.Service
             Server = new Server(FreePort(), Path.Combine(dir, "selector-data.json"));
             Server.Start();
             Base = Server.Base;
-            configFile = Path.Combine(dir, "App.config.config");
+            configFile = Path.Combine(dir, "App.config");
             original = File.ReadAllText(configFile);
             PointAt(Base);
         }
