@@ -196,7 +196,7 @@ namespace Tests.Builder
             var width = configs[1]["equations"].First(e => (string)e["name"] == "D1@草图1");
             Assert.Equal("\"宽度\"", (string)width["numerical"]);
             Assert.Equal(80, (double)width["estimate"]);
-            Assert.Equal(1, (int)configs[0]["equations"].First(e => (string)e["name"] == "D1@倒角1")["unit"]);
+            Assert.Equal(2, (int)configs[0]["equations"].First(e => (string)e["name"] == "D1@倒角1")["unit"]);
             var copy = JObject.Parse(Fetch((string)result["noEquationUrl"]));
             Assert.All(copy["configurations"], c => Assert.Empty(c["equations"]));
         }

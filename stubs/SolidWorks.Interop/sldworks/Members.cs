@@ -21,8 +21,8 @@ namespace SolidWorks.Interop.sldworks
             set => data.value = value;
         }
 
-        /// <summary>0 linear, 1 angular, 2 count (the project converts mm and degrees by it).</summary>
-        public new int GetType() => data.unit == "linear" ? 0 : data.unit == "angular" ? 1 : 2;
+        /// <summary>The API's swDimensionParamType_e: 1 linear, 2 angular, 3 count (the project converts mm and degrees by it).</summary>
+        public new int GetType() => data.unit == "linear" ? 1 : data.unit == "angular" ? 2 : 3;
     }
 
     /// <summary>The active configuration's equations, as text "name" = expression.</summary>

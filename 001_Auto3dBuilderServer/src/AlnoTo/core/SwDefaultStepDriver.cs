@@ -259,11 +259,11 @@ namespace AlnoTo.core
             //角度
             int lll = dim.GetType();
             double valuefinal;
-            if (lll == 1)
+            if (lll == 2)
             {
                 valuefinal = (Math.PI / 180) * step["value"].Number();
             }
-            else if (lll == 0)
+            else if (lll == 1)
             {
                 valuefinal = step["value"].Number() / dimUnit;
             }
