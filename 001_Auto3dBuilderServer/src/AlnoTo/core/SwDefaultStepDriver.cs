@@ -52,13 +52,11 @@ namespace AlnoTo.core
             this.modelingType = modelingType;
             FileInfo fi = new FileInfo(mDoc.GetPathName());
             this.fileNameWithExt = fi.Name;
-            // Assumes the file name holds exactly one dot. With more, tem[1] is the wrong segment;
-            // with none, tem[1] throws.
-            var tem = fileNameWithExt.Split('.');
-            this.fileName = tem[0];
+            // The name is what comes before the last dot, so a name holding dots of its own stays whole.
+            this.fileName = Path.GetFileNameWithoutExtension(fileNameWithExt);
             // Upper-cased so that later comparisons against "SLDPRT" and "SLDASM" work regardless
             // of the extension's case.
-            this.fileType = tem[1].ToUpper();
+            this.fileType = fi.Extension.TrimStart('.').ToUpper();
             this.processId = processId;
             this.swApp = swApp;
             this.config = config;
@@ -451,7 +449,7 @@ namespace AlnoTo.core
             else
             {
                 // For edition 2020 the part is activated, or switched to, when it is already
-                // loaded instead of being opened again, and it is closed after driving.
+                // loaded instead of being opened again.
                 if (config.SWedition == "2020")
                 {
                     swApp.ActivateDoc(extractSldprtPath);
@@ -486,7 +484,8 @@ namespace AlnoTo.core
             }
             SwParamsDriver driver = new SwParamsDriver(missiontType, modelingType, subDoc, swApp, config);
             bool sucess = driver.start(subSteps, out msg, out subCheckResult, processId, subConfigName, files);
-            if (config.SWedition == "2020") { swApp.CloseDoc(extractSldprtPath); }
+            // Closed after driving however it was opened.
+            swApp.CloseDoc(extractSldprtPath);
 
             // In check mode, any message from the nested driver fails the step, even when that
             // driver reported success.
@@ -514,11 +513,13 @@ namespace AlnoTo.core
         public static bool OpenCSV(string filePath, out DataTable dt)
         {
             dt = new DataTable();
+            FileStream fs1 = null;
+            StreamReader sr = null;
             try
             {
                 System.Text.Encoding encoding = System.Text.Encoding.Default;
-                FileStream fs1 = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                StreamReader sr = new StreamReader(fs1, encoding);
+                fs1 = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                sr = new StreamReader(fs1, encoding);
                 string sline = "";
                 string[] arrayLine = null;
                 string[] header = null;
@@ -555,13 +556,17 @@ namespace AlnoTo.core
                     // themselves stay in file order.
                     dt.DefaultView.Sort = header[0] + " asc";
                 }
-                sr.Close();
-                fs1.Close();
                 return true;
             }
             catch (Exception ex)
             {
                 return false;
+            }
+            finally
+            {
+                // Closed on every path, also when a short row or a read error ends the loop.
+                sr?.Close();
+                fs1?.Close();
             }
         }
 
