@@ -48,7 +48,7 @@ namespace Tests.Builder
             Assert.Equal(ModelBuildResult.Success, res);
             var checks = result["checkResult"];
             Assert.Equal(new[] { false, false, true, false }, checks.Select(c => (bool)c["status"]));
-            Assert.Equal(new[] { "var属性不可用", "1.2.[无]-变量不存在(无).;1.2.[无]-变量不存在(无).;", "", "子模型不存在." }, checks.Select(c => (string)c["msg"]).ToArray());
+            Assert.Equal(new[] { "var属性不可用", "1.2.[无]-变量不存在(无).;", "", "子模型不存在." }, checks.Select(c => (string)c["msg"]).ToArray());
             Assert.Equal(new[] { true, false }, checks[1]["subModel"].Select(c => (bool)c["status"]));
             Assert.Equal(new[] { "c1" }, checks[2]["subModel"].Select(c => (string)c["id"]));
         }

@@ -126,9 +126,8 @@ namespace AlnoTo.core
 
             checkResult = newCheck.ToArray();
 
-            // The step messages appear twice in the combined message, once before and once after
-            // the material message.
-            msg = selConfigMsg + msg + setMetrilMsg + msg;
+            // The configuration message, then the step messages, then the material message.
+            msg = selConfigMsg + msg + setMetrilMsg;
             if (!data_result)
             {
                 return false;
