@@ -202,6 +202,17 @@ namespace Tests.Builder
         }
 
         [Fact]
+        public void Extract_AnEquationOfADimensionTheModelNoLongerHas_FailsTheExtraction()
+        {
+            var part = JObject.Parse(File.ReadAllText(Path.Combine(Samples, "part.SLDPRT")));
+            ((JArray)part["configurations"][0]["equations"]).Add(new JObject { ["text"] = "\"D1@圆角1\" = 3" });
+            JObject result = Run(new { type = "extract", fileName = "part.SLDPRT", requestId = NewId(), requestType = "SLDPRT", ossUrl = Stored("part.SLDPRT", Encoding.UTF8.GetBytes(part.ToString())) },
+                out ModelBuildResult res);
+            Assert.Equal(ModelBuildResult.BuildError, res);
+            Assert.Equal("提取方程式错误", (string)result["msg"]);
+        }
+
+        [Fact]
         public void Extract_Assembly_AnswersEachSubModelsEquations()
         {
             JObject result = Run(new { type = "extract", fileName = "assembly.SLDASM", requestId = NewId(), requestType = "SLDASM", ossUrl = Stored("assembly.SLDASM") }, out ModelBuildResult res);

@@ -370,10 +370,14 @@ namespace AlnoTo
                 {
                     HttpClientHelper httpClientHelper = new HttpClientHelper(config);
                     var path = resultUploadPath;
-                    Task.Run(async () =>
+                    // A download still running after 30 seconds fails, so no half-written file is opened.
+                    if (!Task.Run(async () =>
                     {
                         await httpClientHelper.GetAsync(path, file);
-                    }).Wait(30000);
+                    }).Wait(30000))
+                    {
+                        throw new TimeoutException("下载超时");
+                    }
                 }
                 // 下载出错
                 catch (Exception e)
@@ -1061,6 +1065,8 @@ namespace AlnoTo
 
                 
               
+                // An old glb of the same key is removed first, so a failed conversion falls back to STL.
+                File.Delete(targetFileName);
                 stepToGlb.stepToGlb(tempdFileName, targetFileName, config);
                 if (!File.Exists(targetFileName))
                 {
@@ -1306,7 +1312,17 @@ namespace AlnoTo
                 //驱动方程式对象
                 equation = new List<Json> { };
                 writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] 提取方程式错误" + System.Environment.NewLine);
-
+                // A document that did not open is told below; one that did has failed its extraction.
+                if (doc != null)
+                {
+                    nowState.errorNum++;
+                    resultMsg = "提取方程式错误";
+                    swApp.CloseAllDocuments(false);
+                    setNowState(CADBuilderState.Free);
+                    watch.Stop();
+                    ModelingTime = watch.ElapsedMilliseconds.ToString();
+                    return ModelBuildResult.BuildError;
+                }
             }
         
             // 如果打开失败，设置返回值，退出
