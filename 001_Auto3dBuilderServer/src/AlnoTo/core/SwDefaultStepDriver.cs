@@ -560,6 +560,7 @@ namespace AlnoTo.core
             }
             catch (Exception ex)
             {
+                LogHelper.WriteLog(typeof(SwDefaultStepDriver).Name, "CSV文件读取失败:" + filePath + " " + ex.Message, ex, LogType.Error);
                 return false;
             }
             finally
