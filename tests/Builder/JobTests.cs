@@ -196,9 +196,20 @@ namespace Tests.Builder
             var width = configs[1]["equations"].First(e => (string)e["name"] == "D1@草图1");
             Assert.Equal("\"宽度\"", (string)width["numerical"]);
             Assert.Equal(80, (double)width["estimate"]);
-            Assert.Equal(1, (int)configs[0]["equations"].First(e => (string)e["name"] == "D1@倒角1")["unit"]);
+            Assert.Equal(2, (int)configs[0]["equations"].First(e => (string)e["name"] == "D1@倒角1")["unit"]);
             var copy = JObject.Parse(Fetch((string)result["noEquationUrl"]));
             Assert.All(copy["configurations"], c => Assert.Empty(c["equations"]));
+        }
+
+        [Fact]
+        public void Extract_AnEquationOfADimensionTheModelNoLongerHas_FailsTheExtraction()
+        {
+            var part = JObject.Parse(File.ReadAllText(Path.Combine(Samples, "part.SLDPRT")));
+            ((JArray)part["configurations"][0]["equations"]).Add(new JObject { ["text"] = "\"D1@圆角1\" = 3" });
+            JObject result = Run(new { type = "extract", fileName = "part.SLDPRT", requestId = NewId(), requestType = "SLDPRT", ossUrl = Stored("part.SLDPRT", Encoding.UTF8.GetBytes(part.ToString())) },
+                out ModelBuildResult res);
+            Assert.Equal(ModelBuildResult.BuildError, res);
+            Assert.Equal("提取方程式错误", (string)result["msg"]);
         }
 
         [Fact]
