@@ -219,6 +219,8 @@ namespace Tests.Builder
         {
             Run(new { type = "rebuild", fileName = "part.SLDPRT", requestId = NewId(), requestType = "STEP", ossUrl = "http://127.0.0.1:" + ServiceFixture.FreePort() + "/x.SLDPRT" }, out ModelBuildResult download);
             Assert.Equal(ModelBuildResult.DownloadError, download);
+            Run(new { type = "rebuild", fileName = "part.SLDPRT", requestId = NewId(), requestType = "STEP", ossUrl = service.Base + "/files/none/x.SLDPRT" }, out ModelBuildResult notFound);
+            Assert.Equal(ModelBuildResult.DownloadError, notFound);
             JObject open = Run(new { type = "rebuild", fileName = "part.SLDPRT", requestId = NewId(), requestType = "STEP", ossUrl = Stored("part.SLDPRT", Encoding.UTF8.GetBytes("not a model")) }, out ModelBuildResult opened);
             Assert.Equal(ModelBuildResult.OpenError, opened);
             Assert.Equal("建模异常(errCode:20002);", (string)open["msg"]);
@@ -258,7 +260,7 @@ namespace Tests.Builder
         }
 
         [Fact]
-        public void FileTransferHelper_Download_FetchesOnceAndKeepsAFileAlreadyThere()
+        public void FileTransferHelper_Download_FetchesOnceKeepsAFileAlreadyThereAndRetriesAFailedOne()
         {
             Directory.CreateDirectory(work);
             string local = Path.Combine(work, "part.SLDPRT");
@@ -266,7 +268,10 @@ namespace Tests.Builder
             Assert.Equal(File.ReadAllBytes(Path.Combine(Samples, "part.SLDPRT")), File.ReadAllBytes(local));
             string unreachable = "http://127.0.0.1:" + ServiceFixture.FreePort() + "/x";
             Assert.True(FileTransferHelper.download(unreachable, local));
-            Assert.False(FileTransferHelper.download(unreachable, Path.Combine(work, "other.SLDPRT")));
+            string other = Path.Combine(work, "other.SLDPRT");
+            Assert.False(FileTransferHelper.download(unreachable, other));
+            Assert.True(FileTransferHelper.download(Stored("part.SLDPRT"), other));
+            Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(other));
         }
 
         [Fact]

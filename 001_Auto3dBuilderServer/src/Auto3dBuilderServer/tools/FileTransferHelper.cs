@@ -10,7 +10,7 @@ namespace Auto3dBuilderServer.tools
 
         /// <summary>
         /// Returns true at once if the local file already exists, without checking its size or
-        /// content, so a partial file left by a failed run is reported as a successful download.
+        /// content; a failed download removes its partial file, so only a complete one is kept.
         /// </summary>
         static public bool download(String url, string localfile)
         {
@@ -18,6 +18,7 @@ namespace Auto3dBuilderServer.tools
             long startPos = 0;
             //文件流 
             FileStream fs;
+            Stream myStream = null;
             //下载的文件是否存在
             if (File.Exists(localfile))
             {
@@ -41,7 +42,7 @@ namespace Auto3dBuilderServer.tools
                     hwr.AddRange((int)startPos);
                 }
                 //获取远程文件的Response对象
-                Stream myStream = hwr.GetResponse().GetResponseStream();
+                myStream = hwr.GetResponse().GetResponseStream();
                 //创建一个byte读取流
                 byte[] btContent = new byte[512];
                 //读流   读取网络数据流放到btcontent数据流中
@@ -61,9 +62,11 @@ namespace Auto3dBuilderServer.tools
             }
             catch (Exception)
             {
-                // On failure the partly written file is closed but left on disk, and the early
-                // return above will treat it as complete on the next call.
+                // On failure the network stream and the partly written file are closed, and the
+                // file is removed so that the early return above cannot take it as complete.
+                myStream?.Close();
                 fs.Close();
+                File.Delete(localfile);
                 flag = false;
             }
             return flag;

@@ -21,8 +21,7 @@ namespace Auto3dBuilderServer.tools
         public HttpClientHelper(CADBuilderConfig config)
         {
             this.config = config;
-            // Only ensures the shared client exists; GetAsync and PostAsync below build their own
-            // HttpClient per call.
+            // Only ensures the shared client exists; GetAsync and PostAsync below use it.
             GetInstance();
         }
 
@@ -46,31 +45,43 @@ namespace Auto3dBuilderServer.tools
         {
             bool result = false;
 
-            var httpClient = new HttpClient();
+            var httpClient = GetInstance();
             // Rewrites the public storage host to the internal one before fetching; URLs on other
             // hosts pass through unchanged.
             url = url.Replace("files-public.storage.example", "files-public.storage-internal.example");
-            var response = await httpClient.GetAsync(url);
-            // Set before the body is written and without checking the status code, so an error
-            // page is saved to path and true is still returned.
-            result = true;
-            using (var fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
+            using var response = await httpClient.GetAsync(url);
+            // An error status (not found, server error) writes no file and returns false.
+            if (!response.IsSuccessStatusCode)
             {
-                await response.Content.CopyToAsync(fileStream);
+                return result;
+            }
+            result = true;
+            try
+            {
+                using (var fileStream = new FileStream(path, FileMode.Create, FileAccess.Write))
+                {
+                    await response.Content.CopyToAsync(fileStream);
+                }
+            }
+            catch (Exception)
+            {
+                // A transfer broken midway leaves no partial file to be taken as downloaded later.
+                File.Delete(path);
+                throw;
             }
             return result;
         }
 
         public async Task<String> PostAsync(String path, String filename)
         {
-            var httpClient = new HttpClient();
+            var httpClient = GetInstance();
 
-            var multForm = new MultipartFormDataContent();  
+            using var multForm = new MultipartFormDataContent();
             multForm.Add(new StringContent(config.businessKey), "businessKey");
             // Whole file is read into memory before sending.
             multForm.Add(new ByteArrayContent(File.ReadAllBytes(path)), "file", filename);
 
-            var response = await httpClient.PostAsync(config.httpClientUrl, multForm);
+            using var response = await httpClient.PostAsync(config.httpClientUrl, multForm);
             String responseContentString = await response.Content.ReadAsStringAsync();   
 
             // Raw response text is returned whatever the HTTP status; callers parse it, for
