@@ -60,6 +60,7 @@ namespace Tests.Builder
             Assert.Equal(ModelBuildResult.Success, res);
             Assert.Equal("普通碳钢", (string)result["modelProperties"]["material"]);
             Assert.Equal(195, (double)result["modelProperties"]["mass"]);
+            Assert.Equal(7000, (double)result["modelProperties"]["area"]);
             Assert.Equal(0.008, (double)result["modelProperties"]["density"]);
             string text = Fetch((string)result["targetFilePath"]);
             Assert.DoesNotContain("SolidWorks", text);

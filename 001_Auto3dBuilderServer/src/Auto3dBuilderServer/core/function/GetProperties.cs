@@ -30,7 +30,7 @@ namespace Auto3dBuilderServer.core.function
                 }
 
                 //获取面积
-                massProperties.addProperty("area", Math.Round(MassPro[4] * 1000, 3));
+                massProperties.addProperty("area", Math.Round(MassPro[4] * 1000000, 3));
                 //获取体积
                 massProperties.addProperty("volume", Math.Round(MassPro[3] * 1000000000, 3));
                 //获取质量
