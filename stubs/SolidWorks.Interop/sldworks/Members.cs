@@ -109,7 +109,8 @@ namespace SolidWorks.Interop.sldworks
         /// <summary>Placement of a part in the assembly (identity); none for the root.</summary>
         public object Transform2 => part == null ? null : new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0 };
 
-        public object[] GetChildren() => part == null ? assembly.parts.Select(p => (object)new Component2(assembly, p)).ToArray() : new object[0];
+        /// <summary>The root's parts; a part has none, answered as null (an empty VARIANT).</summary>
+        public object[] GetChildren() => part == null ? assembly.parts.Select(p => (object)new Component2(assembly, p)).ToArray() : null;
 
         public object GetModelDoc2() => part ?? (ModelDoc2)assembly;
 

@@ -81,8 +81,8 @@ namespace Auto3dBuilderServer.core.function
                 swSubCompDoc = (ModelDoc2)swComp.GetModelDoc2();
 
             }
-            // GetChildren may return null for some components, and Length would then throw.
-            vChildComp = (object[])swComp.GetChildren();
+            // GetChildren may return null for some components; that is taken as no children.
+            vChildComp = (object[])swComp.GetChildren() ?? new object[0];
 
             for (i = 0; i <= vChildComp.Length - 1; i++)
             {
@@ -98,15 +98,16 @@ namespace Auto3dBuilderServer.core.function
                 ModelDoc2 swModel;
                 Component2 swRootComp;
 
-                // Assumes the active document is an assembly; a part has no root component, so
-                // swRootComp would be null.
+                // With no active document nothing is done; a part has no root component, so
+                // it is only redrawn and rebuilt.
                 swModel = (ModelDoc2)swApp.ActiveDoc;
+                if (swModel == null) return;
 
                 Configuration swConfig;
                 swConfig = (Configuration)swModel.GetActiveConfiguration();
                 swRootComp = (Component2)swConfig.GetRootComponent();
 
-                TraverseCompXform(swRootComp, 0);
+                if (swRootComp != null) TraverseCompXform(swRootComp, 0);
 
                 swModel.WindowRedraw();
                 // Rebuild after recolouring so the change is applied to the model.
