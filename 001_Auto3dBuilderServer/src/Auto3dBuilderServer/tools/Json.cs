@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using Newtonsoft.Json;
 
 namespace Auto3dBuilderServer.tools
 {
     /// <summary>
-    /// Builds a JSON object by string concatenation; keys and string values are not escaped, so
-    /// quotes or backslashes in them produce invalid JSON.
+    /// Builds a JSON object by string concatenation; string values are escaped, keys are not, so
+    /// quotes or backslashes in a key produce invalid JSON.
     /// </summary>
     public class Json
     {
@@ -39,7 +41,7 @@ namespace Auto3dBuilderServer.tools
         public void addProperty(string key, string value)
         {
             // value.ToString() throws on a null value.
-            val = val + "\"" + key + "\":\"" + value.ToString() + "\"";
+            val = val + "\"" + key + "\":" + JsonConvert.ToString(value.ToString());
         }
 
         public void addProperty(string key, Json value)
@@ -70,14 +72,13 @@ namespace Auto3dBuilderServer.tools
 
         public void addProperty(string key, float value)
         {
-            // ToString uses the current culture, so a comma-decimal locale writes 1,5 instead of
-            // 1.5.
-            val = val + "\"" + key + "\":" + value.ToString();
+            // Written with the invariant culture, so a comma-decimal locale still writes 1.5.
+            val = val + "\"" + key + "\":" + value.ToString(CultureInfo.InvariantCulture);
         }
 
         public void addProperty(string key, Double value)
         {
-            val = val + "\"" + key + "\":" + value.ToString();
+            val = val + "\"" + key + "\":" + value.ToString(CultureInfo.InvariantCulture);
         }
 
         public void addProperty(string key, Json[] value)
@@ -92,9 +93,9 @@ namespace Auto3dBuilderServer.tools
 
         public void addProperty<T>(string key, T[] value)
         {
-            // Writes the array type name as a quoted string, not the elements; use the Json[] or
-            // List<Json> overloads for real arrays.
-            val = val + "\"" + key + "\":\"" + value.ToString() + "\"";
+            // Writes the elements as a JSON array; use the Json[] or List<Json> overloads for Json
+            // elements.
+            val = val + "\"" + key + "\":" + JsonConvert.SerializeObject(value);
         }
 
 

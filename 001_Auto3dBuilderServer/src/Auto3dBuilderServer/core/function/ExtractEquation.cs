@@ -60,7 +60,7 @@ namespace Auto3dBuilderServer.core.function
                         var equationName = split[0].Replace("\"", "").Replace(" ", "");
                         equationJson.addProperty("name", equationName);
                         equationJson.addProperty("numerical",
-                            equation.Replace("\"", "\\\"").Replace(" ", "").Replace("=<", "<=").Replace("=>", ">="));
+                            equation.Replace(" ", "").Replace("=<", "<=").Replace("=>", ">="));
                         equationJson.addProperty("estimate", equationMgr.Value[i]);
                         // The name looked up here is the cleaned one, with quotes and spaces
                         // already removed.
@@ -78,7 +78,7 @@ namespace Auto3dBuilderServer.core.function
                             var split = name.Split('=');
                             var equation = name.Replace(split[0] + "=", "").Split('\'')[0];
                             featureJson.addProperty("name", split[0].Replace("\"", "").Replace(" ", ""));
-                            featureJson.addProperty("numerical", equation.Replace("\"", "\\\"").Replace(" ", "")
+                            featureJson.addProperty("numerical", equation.Replace(" ", "")
                                 .Replace("=<", "<=").Replace("=>", ">="));
                             featureJson.addProperty("estimate", equationMgr.Value[i]);
                             featureList.Add(featureJson);
@@ -115,7 +115,7 @@ namespace Auto3dBuilderServer.core.function
                         var equation = name.Replace(split[0] + "=", "").Split('\'')[0];
                         equationJson.addProperty("name", split[0].Replace("\"", "").Replace(" ", ""));
                         equationJson.addProperty("numerical",
-                            equation.Replace("\"", "\\\"").Replace(" ", "").Replace("=<", "<=").Replace("=>", ">="));
+                            equation.Replace(" ", "").Replace("=<", "<=").Replace("=>", ">="));
                         equationJson.addProperty("estimate", equationMgr.Value[i]);
                         equationList.Add(equationJson);
                     }
