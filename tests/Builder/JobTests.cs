@@ -216,6 +216,30 @@ namespace Tests.Builder
         }
 
         [Fact]
+        public void Extract_Assembly_ReadsEachChildsOwnConfigurationAndLeavesOutOneItCannotOpen()
+        {
+            var asm = JObject.Parse(File.ReadAllText(Path.Combine(Samples, "assembly.SLDASM")));
+            var parts = (JArray)asm["components"];
+            JToken longer = parts[1], sub = longer.DeepClone();
+            longer.Remove();
+            longer["name"] = "长底板";
+            parts.Insert(0, longer);
+            asm["configurations"][1]["components"]["长底板"] = "默认";
+            sub["name"] = "子装配";
+            sub["model"]["type"] = "assembly";
+            parts.Add(sub);
+            ((JArray)parts[1]["model"]["configurations"][1]["equations"]).Add(new JObject { ["text"] = "\"厚度\" = \"D2@草图1\"" });
+            JObject result = Run(new { type = "extract", fileName = "assembly.SLDASM", requestId = "v1." + NewId(), requestType = "SLDASM",
+                ossUrl = Stored("assembly.SLDASM", Encoding.UTF8.GetBytes(asm.ToString())) }, out ModelBuildResult res);
+            Assert.Equal(ModelBuildResult.Success, res);
+            Assert.Equal(new[] { "长底板", "底板", "子装配" }, result["equation"].Select(e => (string)e["interface"]));
+            var plate = result["equation"][1]["params"];
+            Assert.Equal(new[] { "默认", "大" }, plate["config"].Select(c => (string)c["subConfig"]));
+            Assert.Equal(20, (double)plate["variable"].First(v => (string)v["name"] == "厚度")["estimate"]);
+            Assert.Empty(result["equation"][2]["params"]["config"]);
+        }
+
+        [Fact]
         public void ErrorPaths_DownloadOpenAndUnknownType()
         {
             Run(new { type = "rebuild", fileName = "part.SLDPRT", requestId = NewId(), requestType = "STEP", ossUrl = "http://127.0.0.1:" + ServiceFixture.FreePort() + "/x.SLDPRT" }, out ModelBuildResult download);

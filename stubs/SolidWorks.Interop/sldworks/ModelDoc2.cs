@@ -269,14 +269,14 @@ namespace SolidWorks.Interop.sldworks
         internal readonly List<PartDoc> parts = new List<PartDoc>();
 
         /// <summary>Writes each virtual part where the project looks for it:
-        /// temp path\swx&lt;process id&gt;\VC~~\&lt;assembly&gt;\&lt;part&gt;^&lt;assembly&gt;.sldprt.</summary>
+        /// temp path\swx&lt;process id&gt;\VC~~\&lt;assembly&gt;\&lt;part&gt;^&lt;assembly&gt;.sldprt (.sldasm for a sub-assembly).</summary>
         internal AssemblyDoc(SldWorks app, ModelFile data, string path) : base(app, data, path)
         {
             string folder = Path.Combine(Path.GetTempPath(), "swx" + app.GetProcessID(), "VC~~", BaseName);
             Directory.CreateDirectory(folder);
             foreach (ComponentData component in data.components)
             {
-                string file = Path.Combine(folder, component.name + "^" + BaseName + ".sldprt");
+                string file = Path.Combine(folder, component.name + "^" + BaseName + (component.model.type == "assembly" ? ".sldasm" : ".sldprt"));
                 File.WriteAllText(file, Serialize(component.model));
                 parts.Add(new PartDoc(app, component.model, file) { component = component });
             }

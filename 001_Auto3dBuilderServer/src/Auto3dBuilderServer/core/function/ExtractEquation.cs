@@ -49,7 +49,9 @@ namespace Auto3dBuilderServer.core.function
                 // others are left out of every list.
                 if (!equationMgr[i])
                 {
-                    if (name.Contains("@") && !name.Contains("装饰螺纹线"))
+                    // Only a dimension has '@' in the name on the left; a variable or rule may
+                    // name a dimension on the right.
+                    if (name.Split('=')[0].Contains("@") && !name.Contains("装饰螺纹线"))
                     {
                         Json equationJson = new Json();
                         var split = name.Split('=');
@@ -106,9 +108,9 @@ namespace Auto3dBuilderServer.core.function
                 var name = equationMgr.Equation[i];
                 if (!equationMgr[i])
                 {
-                    // Names without '@' that are not suppression rules are treated as free
-                    // variables, which are the same in every configuration.
-                    if (!name.Contains("@") && !name.Contains("suppressed") && !name.Contains("unsuppressed"))
+                    // Names without '@' on the left that are not suppression rules are treated as
+                    // free variables, which are the same in every configuration.
+                    if (!name.Split('=')[0].Contains("@") && !name.Contains("suppressed") && !name.Contains("unsuppressed"))
                     {
                         Json equationJson = new Json();
                         var split = name.Split('=');
@@ -189,7 +191,7 @@ namespace Auto3dBuilderServer.core.function
             int configurationCount = swDoc.GetConfigurationCount();
 
             //装配体名称  
-            var fileName = new FileInfo(swDoc.GetPathName()).Name.Split('.')[0];
+            var fileName = Path.GetFileNameWithoutExtension(swDoc.GetPathName());
 
             //切换装配环境
             swDoc = (ModelDoc2)swApp.ActiveDoc;
@@ -321,10 +323,12 @@ namespace Auto3dBuilderServer.core.function
                 Component2 rootComponent = modelDoc.ConfigurationManager.ActiveConfiguration.GetRootComponent3(true);
                 foreach (dynamic childComponent in rootComponent.GetChildren())
                 {
-                    if (((Component2)childComponent).Name2.Contains(interfaceName))
+                    // Name2 is the child's base name and its instance suffix, e.g. "Plate^Assembly-1";
+                    // the key is that base name or its part before '^'.
+                    string name2 = ((Component2)childComponent).Name2;
+                    string baseName = name2.Substring(0, name2.LastIndexOf('-'));
+                    if (baseName == interfaceName || baseName.Split('^')[0] == interfaceName)
                     {
-                        // The first child whose Name2 contains the key wins, so a key that is a
-                        // prefix of another child's name can match that other child.
                         subConfigurationName = childComponent.ReferencedConfiguration;
                         break;
                     }
@@ -379,6 +383,11 @@ namespace Auto3dBuilderServer.core.function
                         swDoc = swApp.ActivateDoc(subKeyPath);
                     }
 
+                    // A part that cannot be activated was left out of the extraction too.
+                    if (swDoc == null)
+                    {
+                        continue;
+                    }
                     swDoc.ShowConfiguration2(subConfiguration);
                     //获取子类方程式
                     EquationMgr equationMgr = swDoc.GetEquationMgr();
