@@ -184,6 +184,22 @@ namespace Tests.Builder
         }
 
         [Fact]
+        public void Preview_Glb_AConverterThatPrintsMuchStillWritesTheGlb()
+        {
+            Directory.CreateDirectory(work);
+            string converter = Path.Combine(work, "OCC_Data_Exchange.exe");
+            File.WriteAllText(converter, "#!/bin/sh\nhead -c 200000 /dev/zero\ncp \"$(printf %s \"$1\" | tr '\\\\' /)\" \"$(printf %s \"$2\" | tr '\\\\' /)\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + converter).WaitForExit();
+            CADBuilderConfig config = Config();
+            config.occ = work;
+            string key = NewId();
+            var result = new SwMaster(config, new SldWorks()).runBuild(JsonObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(
+                new { type = "preview", fileName = "part.SLDPRT", requestKey = key, requestType = "glb", ossUrl = Stored("part.SLDPRT") })), out Json json);
+            Assert.Equal(ModelBuildResult.Success, result);
+            Assert.EndsWith(key + ".glb", (string)JObject.Parse(json.getJson())["targetFilePath"]);
+        }
+
+        [Fact]
         public void Extract_Part_AnswersItsEquationsAndUploadsAnEquationFreeCopy()
         {
             JObject result = Run(new { type = "extract", fileName = "part.SLDPRT", requestId = NewId(), requestType = "SLDPRT", ossUrl = Stored("part.SLDPRT") }, out ModelBuildResult res);

@@ -8,8 +8,9 @@ namespace Auto3dBuilderServer.core.function
     class StepToGlb
     {
         /// <summary>
-        /// Runs the external converter and waits at most 10 s. A failed start or a timeout leaves
-        /// no output and raises no error. Callers check for the output file.
+        /// Runs the external converter and waits at most 10 s, then stops it if it still runs. A
+        /// failed start or a timeout leaves no output and raises no error. Callers check for the
+        /// output file.
         /// </summary>
         public void stepToGlb(string inputPath, string outputPath, CADBuilderConfig config)
         {
@@ -30,7 +31,21 @@ namespace Auto3dBuilderServer.core.function
             {
                 return;
             }
-            exep.WaitForExit(10000);
+            // The redirected output is read as it comes, so a converter printing much does not
+            // block on a full pipe.
+            exep.BeginOutputReadLine();
+            exep.BeginErrorReadLine();
+            if (!exep.WaitForExit(10000))
+            {
+                try
+                {
+                    exep.Kill();
+                }
+                catch (Exception)
+                {
+                }
+            }
+            exep.Dispose();
         }
     }
 }
