@@ -34,7 +34,8 @@ namespace Auto3dBuilderServer.core.function
 
         /// <summary>
         /// Deletes every subfolder except the one named today; pass the name from creatFilePath so
-        /// today's folder is kept.
+        /// today's folder is kept. A folder that cannot be deleted is logged and the rest are still
+        /// deleted.
         /// </summary>
         public static void DirectoryDelete2(string path, string today)
         {
@@ -49,7 +50,14 @@ namespace Auto3dBuilderServer.core.function
                     if(name!= today)
                     {
                         DirectoryInfo directoryInfo2 = new DirectoryInfo(path + @"\" + name);
-                        directoryInfo2.Delete(true);
+                        try
+                        {
+                            directoryInfo2.Delete(true);
+                        }
+                        catch (Exception ex)
+                        {
+                            LogHelper.WriteLog(typeof(CreateFolder).Name, "删除文件失败：" + directoryInfo2.FullName, ex, LogType.Error);
+                        }
                     }         
                 }
             }
@@ -77,7 +85,8 @@ namespace Auto3dBuilderServer.core.function
             }
             catch (Exception ex)
             {
-
+                // Logged here, as DeleteTimeout sees only a finished task.
+                LogHelper.WriteLog(typeof(CreateFolder).Name, "删除文件失败：" + path, ex, LogType.Error);
             }
         }
 
