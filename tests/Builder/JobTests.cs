@@ -60,6 +60,7 @@ namespace Tests.Builder
             Assert.Equal(ModelBuildResult.Success, res);
             Assert.Equal("普通碳钢", (string)result["modelProperties"]["material"]);
             Assert.Equal(195, (double)result["modelProperties"]["mass"]);
+            Assert.Equal(7000, (double)result["modelProperties"]["area"]);
             Assert.Equal(0.008, (double)result["modelProperties"]["density"]);
             string text = Fetch((string)result["targetFilePath"]);
             Assert.DoesNotContain("SolidWorks", text);
@@ -183,6 +184,22 @@ namespace Tests.Builder
         }
 
         [Fact]
+        public void Preview_Glb_AConverterThatPrintsMuchStillWritesTheGlb()
+        {
+            Directory.CreateDirectory(work);
+            string converter = Path.Combine(work, "OCC_Data_Exchange.exe");
+            File.WriteAllText(converter, "#!/bin/sh\nhead -c 200000 /dev/zero\ncp \"$(printf %s \"$1\" | tr '\\\\' /)\" \"$(printf %s \"$2\" | tr '\\\\' /)\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + converter).WaitForExit();
+            CADBuilderConfig config = Config();
+            config.occ = work;
+            string key = NewId();
+            var result = new SwMaster(config, new SldWorks()).runBuild(JsonObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(
+                new { type = "preview", fileName = "part.SLDPRT", requestKey = key, requestType = "glb", ossUrl = Stored("part.SLDPRT") })), out Json json);
+            Assert.Equal(ModelBuildResult.Success, result);
+            Assert.EndsWith(key + ".glb", (string)JObject.Parse(json.getJson())["targetFilePath"]);
+        }
+
+        [Fact]
         public void Extract_Part_AnswersItsEquationsAndUploadsAnEquationFreeCopy()
         {
             JObject result = Run(new { type = "extract", fileName = "part.SLDPRT", requestId = NewId(), requestType = "SLDPRT", ossUrl = Stored("part.SLDPRT") }, out ModelBuildResult res);
@@ -226,10 +243,36 @@ namespace Tests.Builder
         }
 
         [Fact]
+        public void Extract_Assembly_ReadsEachChildsOwnConfigurationAndLeavesOutOneItCannotOpen()
+        {
+            var asm = JObject.Parse(File.ReadAllText(Path.Combine(Samples, "assembly.SLDASM")));
+            var parts = (JArray)asm["components"];
+            JToken longer = parts[1], sub = longer.DeepClone();
+            longer.Remove();
+            longer["name"] = "长底板";
+            parts.Insert(0, longer);
+            asm["configurations"][1]["components"]["长底板"] = "默认";
+            sub["name"] = "子装配";
+            sub["model"]["type"] = "assembly";
+            parts.Add(sub);
+            ((JArray)parts[1]["model"]["configurations"][1]["equations"]).Add(new JObject { ["text"] = "\"厚度\" = \"D2@草图1\"" });
+            JObject result = Run(new { type = "extract", fileName = "assembly.SLDASM", requestId = "v1." + NewId(), requestType = "SLDASM",
+                ossUrl = Stored("assembly.SLDASM", Encoding.UTF8.GetBytes(asm.ToString())) }, out ModelBuildResult res);
+            Assert.Equal(ModelBuildResult.Success, res);
+            Assert.Equal(new[] { "长底板", "底板", "子装配" }, result["equation"].Select(e => (string)e["interface"]));
+            var plate = result["equation"][1]["params"];
+            Assert.Equal(new[] { "默认", "大" }, plate["config"].Select(c => (string)c["subConfig"]));
+            Assert.Equal(20, (double)plate["variable"].First(v => (string)v["name"] == "厚度")["estimate"]);
+            Assert.Empty(result["equation"][2]["params"]["config"]);
+        }
+
+        [Fact]
         public void ErrorPaths_DownloadOpenAndUnknownType()
         {
             Run(new { type = "rebuild", fileName = "part.SLDPRT", requestId = NewId(), requestType = "STEP", ossUrl = "http://127.0.0.1:" + ServiceFixture.FreePort() + "/x.SLDPRT" }, out ModelBuildResult download);
             Assert.Equal(ModelBuildResult.DownloadError, download);
+            Run(new { type = "rebuild", fileName = "part.SLDPRT", requestId = NewId(), requestType = "STEP", ossUrl = service.Base + "/files/none/x.SLDPRT" }, out ModelBuildResult notFound);
+            Assert.Equal(ModelBuildResult.DownloadError, notFound);
             JObject open = Run(new { type = "rebuild", fileName = "part.SLDPRT", requestId = NewId(), requestType = "STEP", ossUrl = Stored("part.SLDPRT", Encoding.UTF8.GetBytes("not a model")) }, out ModelBuildResult opened);
             Assert.Equal(ModelBuildResult.OpenError, opened);
             Assert.Equal("建模异常(errCode:20002);", (string)open["msg"]);
@@ -269,7 +312,7 @@ namespace Tests.Builder
         }
 
         [Fact]
-        public void FileTransferHelper_Download_FetchesOnceAndKeepsAFileAlreadyThere()
+        public void FileTransferHelper_Download_FetchesOnceKeepsAFileAlreadyThereAndRetriesAFailedOne()
         {
             Directory.CreateDirectory(work);
             string local = Path.Combine(work, "part.SLDPRT");
@@ -277,7 +320,10 @@ namespace Tests.Builder
             Assert.Equal(File.ReadAllBytes(Path.Combine(Samples, "part.SLDPRT")), File.ReadAllBytes(local));
             string unreachable = "http://127.0.0.1:" + ServiceFixture.FreePort() + "/x";
             Assert.True(FileTransferHelper.download(unreachable, local));
-            Assert.False(FileTransferHelper.download(unreachable, Path.Combine(work, "other.SLDPRT")));
+            string other = Path.Combine(work, "other.SLDPRT");
+            Assert.False(FileTransferHelper.download(unreachable, other));
+            Assert.True(FileTransferHelper.download(Stored("part.SLDPRT"), other));
+            Assert.Equal(File.ReadAllBytes(local), File.ReadAllBytes(other));
         }
 
         [Fact]
