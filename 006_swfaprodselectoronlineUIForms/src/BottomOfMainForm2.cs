@@ -145,8 +145,8 @@ namespace sw_fa_prod_selector_online.UI.Forms
         /// <returns></returns>
         public TreeNode GetNode(string tag, TreeNodeCollection tree)
         {
-            // This falls back to menuTree.TopNode rather than null when no match is found or when
-            // a Tag is null and ToString throws.
+            // This answers null when no node carries the tag, so the search goes on into the next
+            // branches; only a null Tag (ToString throws) falls back to menuTree.TopNode.
             try
             {
                 foreach (var item in tree)
@@ -164,7 +164,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                         }
                     }
                 }
-                return menuTree.TopNode;
+                return null;
             }
             catch (Exception ex)
             {
@@ -303,13 +303,15 @@ namespace sw_fa_prod_selector_online.UI.Forms
         private async void menuTree_AfterSelect(object sender, TreeViewEventArgs e)
         {
             // The trail is keyed by tree level through Sort. A level-0 selection starts a fresh
-            // list. An entry whose Sort equals the node's level is overwritten in place; otherwise
-            // a new one is appended. With entries Sort 0 and 1, selecting a level-2 node appends
-            // Sort 2, and a later level-1 selection only rewrites the Sort 1 entry's Id and Name.
+            // list, and entries deeper than the node are dropped. An entry whose Sort equals the
+            // node's level is overwritten in place; otherwise a new one is appended. With entries
+            // Sort 0 and 1, selecting a level-2 node appends Sort 2, and a later level-1 selection
+            // drops it and rewrites the Sort 1 entry's Id and Name.
             if (e.Node.Level == 0)
             {
                 GlobalNavigationBar.NavigationBars = new List<NavigationBarModel>();
             }
+            GlobalNavigationBar.NavigationBars.RemoveAll(x => x.Sort > e.Node.Level);
             var nodes = GlobalNavigationBar.NavigationBars.FirstOrDefault(x => x.Sort == e.Node.Level);
             if (nodes == null)
             {
@@ -359,7 +361,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     item.SelectedImageIndex = 1;
                 }
             }
-            rightPanel.Controls.Clear();
+            ClearRightPanel();
             // The loader is hosted as a non-top-level child that fills rightPanel while the
             // request is pending.
             var ldf = new LoaderForm
@@ -372,7 +374,10 @@ namespace sw_fa_prod_selector_online.UI.Forms
             ldf.Show();
             model = await QueryByCategoryIdAsync(Cache.MerchantId, "", e.Node.Tag.ToString(), 1, 1000);
             ldf.Hide();
-            rightPanel.Controls.Clear();
+            ldf.Dispose();
+            // The catalogue was left (and disposed) while the query ran: nothing is left to lay out.
+            if (IsDisposed) return;
+            ClearRightPanel();
             // LayOut goes through the form's Invoke, so it runs on the UI thread whichever thread
             // resumes after the await.
             LayOutAction(this.Invoke, model);
@@ -381,6 +386,17 @@ namespace sw_fa_prod_selector_online.UI.Forms
         private void LayOutAction(Func<Delegate, object> _action, QueryByCategoryIdRes infos)
         {
             _action.Invoke(new Action(() => { LayOut(infos); }));
+        }
+
+        /// <summary>
+        /// Empties rightPanel and disposes what it showed; a loader still waiting for its query is
+        /// disposed by its own selection.
+        /// </summary>
+        private void ClearRightPanel()
+        {
+            foreach (Control shown in rightPanel.Controls.Cast<Control>().Where(c => !(c is LoaderForm)).ToList())
+                shown.Dispose();
+            rightPanel.Controls.Clear();
         }
 
         /// <summary>
@@ -403,7 +419,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
         {
             try
             {
-                rightPanel.Controls.Clear();
+                ClearRightPanel();
                 // Four layouts are chosen by which lists are empty. A null list throws, and the
                 // exception is only logged, leaving rightPanel empty.
                 if (queryByCategoryIdRes.productList.Count == 0 && queryByCategoryIdRes.category.Count == 0)
@@ -633,7 +649,8 @@ namespace sw_fa_prod_selector_online.UI.Forms
             var goNavigationBar = new NavigationBarModel
             {
                 Id = id,
-                Name = textBoxP.Text,
+                // The text box shows a shortened name; its tooltip keeps the full one.
+                Name = productTip.GetToolTip(textBoxP),
                 Sort = GlobalNavigationBar.NavigationBars.Count(),
                 BarType = BarType.Product
             };
@@ -691,9 +708,10 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     textBoxP.Click += categoryTextBox_Click;
 
                     // Each category tile gets its own ToolTip instance rather than using the
-                    // designer's picTip.
+                    // designer's picTip; it is disposed with the tile.
                     ToolTip picTip = new ToolTip();
                     picTip.SetToolTip(pictureP, item.name);
+                    tempPanelP.Disposed += (s, e) => picTip.Dispose();
 
                     tempPanelP.Controls.Add(pictureP);
                     tempPanelP.Controls.Add(textBoxP);
@@ -788,6 +806,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             ToolTip productTip = new ToolTip();
             productTip.SetToolTip(textBox, value);
+            textBox.Disposed += (s, e) => productTip.Dispose();
         }
 
         public void SetDefaultImg(bool isShow)

@@ -101,9 +101,11 @@ namespace Tests.UI
             var right = Ui.Find<Panel>(catalogue, "rightPanel");
             Assert.Equal("Pneumatics", tree.Nodes[0].Text);
             Ui.Settle(() => Ui.All(right).Any(c => c.Name == "c13Txt"));
+            var shown = right.Controls.Cast<Control>().ToList();
 
             tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Fittings");
             Ui.Settle(() => Ui.All(right).Any(c => c.Text == "该目录下暂无产品，待补充~"));
+            Assert.All(shown, c => Assert.True(c.IsDisposed));
 
             // As a user clicks: the branch first (its answer lists p5), then the category inside it.
             tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Cylinders");
@@ -121,6 +123,21 @@ namespace Tests.UI
             // which answer fills the panel last is not fixed; the place is the selected node and the trail's end.
             Ui.Settle(() => Ui.Find<TreeView>(catalogue).SelectedNode?.Text == "Compact cylinders");
             Assert.Equal("c111", GlobalNavigationBar.NavigationBars.OrderByDescending(x => x.Sort).First().Id);
+
+            // From that category to a later branch (found past the first branch's children) and its product: back
+            // comes to the branch.
+            tree = Ui.Find<TreeView>(catalogue);
+            var valves = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Valves");
+            Assert.Same(valves, catalogue.GetNode("c12", tree.Nodes));
+            tree.SelectedNode = valves;
+            right = Ui.Find<Panel>(catalogue, "rightPanel");
+            Ui.Settle(() => Ui.All(right).Any(c => c.Name == "p4Txt"));
+            Ui.Click(Ui.Find<TextBox>(right, "p4Txt"));
+            page = Ui.Panel<BottomPanelOfMainForm>();
+            Ui.Wait(page.Loading);
+            Ui.Click(Ui.Find<Button>(page, "backBtn"));
+            catalogue = Ui.Find<BottomOfMainForm2>(MainForm.mainForm);
+            Ui.Settle(() => Ui.Find<TreeView>(catalogue).SelectedNode?.Text == "Valves");
         }
 
         [Fact]
