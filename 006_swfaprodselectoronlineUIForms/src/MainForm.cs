@@ -7,6 +7,7 @@ using sw_fa_prod_selector_online.Model.Enumable;
 using sw_fa_prod_selector_online.UI.Extend;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
@@ -136,13 +137,13 @@ namespace sw_fa_prod_selector_online.UI.Forms
             {
                 case FormType.UserCenterForm:
                     UserCenterForm userCenterForm = new UserCenterForm() { TopLevel = false, Dock = DockStyle.Fill };
-                    bottomPanel.Controls.Clear();
+                    ClearBottomPanel();
                     bottomPanel.Controls.Add(userCenterForm);
                     userCenterForm.Show();
                     break;
                 case FormType.SetUpForm:
                     SetUpForm setUpForm = new SetUpForm() { TopLevel = false, Dock = DockStyle.Fill };
-                    bottomPanel.Controls.Clear();
+                    ClearBottomPanel();
                     bottomPanel.Controls.Add(setUpForm);
                     setUpForm.Show();
                     break;
@@ -151,7 +152,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
         private void setUpPic_Click(object sender, EventArgs e)
         {
             var setUpForm = new SetUpForm() { TopLevel = false, Dock = DockStyle.Fill };
-            bottomPanel.Controls.Clear();
+            ClearBottomPanel();
             bottomPanel.Controls.Add(setUpForm);
             setUpForm.Show();
         }
@@ -166,7 +167,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 personPic_Click(this, EventArgs.Empty);
                 return;
             }
-            bottomPanel.Controls.Clear();
+            ClearBottomPanel();
             // The loader is added first and closed only after the target form has been shown.
             LoaderForm loaderForm = new LoaderForm() { TopLevel = false };
             loaderForm.Dock = DockStyle.Fill;
@@ -200,6 +201,15 @@ namespace sw_fa_prod_selector_online.UI.Forms
             // cannot start overlapping resets.
             logoPictureBox.Enabled = true;
         }
+        /// <summary>
+        /// Empties the panel and disposes the forms it showed; every view is built anew when it is shown again.
+        /// </summary>
+        private void ClearBottomPanel()
+        {
+            foreach (Control shown in bottomPanel.Controls.Cast<Control>().ToList())
+                shown.Dispose();
+            bottomPanel.Controls.Clear();
+        }
         private void logoPictureBox_Click(object sender, EventArgs e)
         {
             logoPictureBox.Enabled = false;
@@ -218,15 +228,20 @@ namespace sw_fa_prod_selector_online.UI.Forms
             try
             {
                 // Only token expiry shows a message. The owner is a new TopMost form so the box
-                // appears above the host window.
+                // appears above the host window; it is disposed once the box is closed.
                 if (outType == LogOutType.TokenLostEfficacy)
-                    MessageBox.Show(new Form() { TopMost = true, StartPosition = FormStartPosition.CenterParent }, "Token失效了！");
+                    using (var owner = new Form() { TopMost = true, StartPosition = FormStartPosition.CenterParent })
+                        MessageBox.Show(owner, "Token失效了！");
 
-                // The logout call runs on the thread pool. The continuation clears the cache
-                // whether that call succeeded or failed, but only after it finishes.
+                // The logout call runs on the thread pool with the token it ends. The user is signed
+                // out at once; the continuation clears the cache whether that call succeeded or
+                // failed, after it finishes, unless a new sign-in has replaced the token meanwhile.
+                var token = Cache.Token;
+                Cache.Login = false;
                 _ = Task.Run(async () => await APIHelper.LogOutAsync())
                 .ContinueWith(t =>
                 {
+                    if (Cache.Token != token) return;
                     // LogOut leaves the collect lists null while CheckToken leaves them empty, so
                     // readers must handle both.
                     Cache.Login = false;
@@ -251,7 +266,8 @@ namespace sw_fa_prod_selector_online.UI.Forms
             // as it is. This path does not call the logout API.
             if (resDatas.code == 1009)
             {
-                MessageBox.Show(new Form() { TopMost = true, StartPosition = FormStartPosition.CenterParent }, "Token失效了！");
+                using (var owner = new Form() { TopMost = true, StartPosition = FormStartPosition.CenterParent })
+                    MessageBox.Show(owner, "Token失效了！");
                 Cache.Login = false;
                 Cache.Token = string.Empty;
                 Cache.CustomerCode = string.Empty;
