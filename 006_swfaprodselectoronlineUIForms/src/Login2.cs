@@ -85,10 +85,12 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     if (e.Response == null) throw new Exception();
                     if (e.Response.StatusCode != 200) throw new Exception();
 
-                    var stream = await e.Response.GetContentAsync();//异步读取HTTP响应内容
-                    var reader = new System.IO.StreamReader(stream, Encoding.UTF8);//使用UTF-8编码读取JSON数据流
-                    var jsonText = reader.ReadToEnd();
-                    await LoginAction(jsonText);
+                    using (var stream = await e.Response.GetContentAsync())//异步读取HTTP响应内容
+                    using (var reader = new System.IO.StreamReader(stream, Encoding.UTF8))//使用UTF-8编码读取JSON数据流
+                    {
+                        var jsonText = reader.ReadToEnd();
+                        await LoginAction(jsonText);
+                    }
                 }
             }
             catch (Exception ex)
