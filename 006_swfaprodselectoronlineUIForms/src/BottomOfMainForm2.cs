@@ -173,7 +173,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
         }
         /// <summary>
-        /// Unlike GetNode, this leaves node null when nothing matches. Only an exception sets it to
+        /// Like GetNode, this leaves node null when nothing matches. Only an exception sets it to
         /// TopNode, and that value propagates up through the recursive calls.
         /// </summary>
         public void GetNode1(string tag, TreeNodeCollection tree, out TreeNode node)
