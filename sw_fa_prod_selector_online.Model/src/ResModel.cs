@@ -37,9 +37,9 @@ namespace sw_fa_prod_selector_online.Model
         /// Sets all three fields in one call; with no arguments it leaves a failed result, an empty
         /// message and the default of T.
         /// </summary>
-        public void SetData(bool val = false, string message = "", T data = default(T))
+        public void SetData(bool result = false, string message = "", T data = default(T))
         {
-            this.Result = val;
+            this.Result = result;
             this.Data = data;
             this.Msg = message;
         }
