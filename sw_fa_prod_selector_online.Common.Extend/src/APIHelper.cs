@@ -144,7 +144,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             try
             {
                 var (requestId, sign) = GetSign();
-                SWPlugBaseReq collectsReq = new SWPlugBaseReq
+                SWPlugBaseReq swPlugBaseReq = new SWPlugBaseReq
                 {
                     requestId = requestId,
                     sign = sign,
@@ -157,7 +157,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 // PostJsonAsync is the variant used for calls tied to the logged-in user, such as
                 // plugin info and favourites. Catalogue and statistics calls use
                 // PostJsonWithoutTokenAsync instead.
-                var strRes = await httpClientHelper.PostJsonAsync(strUrl, JsonConvert.SerializeObject(collectsReq));
+                var strRes = await httpClientHelper.PostJsonAsync(strUrl, JsonConvert.SerializeObject(swPlugBaseReq));
 
                 ResDatas resDatas = JsonConvert.DeserializeObject<ResDatas>(strRes);
                 return resDatas;
@@ -179,7 +179,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             try
             {
                 var (requestId, sign) = GetSign();
-                SWPublishRecordReq collectsReq = new SWPublishRecordReq
+                SWPublishRecordReq swPublishRecordReq = new SWPublishRecordReq
                 {
                     requestId = requestId,
                     sign = sign,
@@ -190,7 +190,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 string strDomain = GetDomain();
                 string strUrl = strDomain + "selectorPlug/plugin/publishRecord";
 
-                var strRes = await httpClientHelper.PostJsonAsync(strUrl, JsonConvert.SerializeObject(collectsReq));
+                var strRes = await httpClientHelper.PostJsonAsync(strUrl, JsonConvert.SerializeObject(swPublishRecordReq));
 
                 ResDatas resDatas = JsonConvert.DeserializeObject<ResDatas>(strRes);
                 return resDatas;
@@ -322,7 +322,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             try
             {
                 var (requestId, sign) = GetSign();
-                ModelCollectDeleteReq modelDeleteModel = new ModelCollectDeleteReq
+                ModelCollectDeleteReq modelCollectDeleteReq = new ModelCollectDeleteReq
                 {
                     requestId = requestId,
                     sign = sign,
@@ -332,7 +332,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 string strDomain = GetDomain();
                 string strUrl = strDomain + "selector/online/user/modelCollectDelete";
 
-                var strRes = await httpClientHelper.PostJsonAsync(strUrl, JsonConvert.SerializeObject(modelDeleteModel));
+                var strRes = await httpClientHelper.PostJsonAsync(strUrl, JsonConvert.SerializeObject(modelCollectDeleteReq));
 
                 ResDatas resDatas = JsonConvert.DeserializeObject<ResDatas>(strRes);
                 return resDatas;
@@ -691,7 +691,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             try
             {
                 var (requestId, sign) = GetSign();
-                CountSelectedRecordReq countSelectedRecord = new CountSelectedRecordReq
+                CountSelectedRecordReq countSelectedRecordReq = new CountSelectedRecordReq
                 {
                     requestId = requestId,
                     sign = sign,
@@ -707,7 +707,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 string strDomain = GetDomain();
                 string strUrl = strDomain + "selector/plugin/countSelectedRecord";
 
-                var strRes = await httpClientHelper.PostJsonWithoutTokenAsync(strUrl, JsonConvert.SerializeObject(countSelectedRecord));
+                var strRes = await httpClientHelper.PostJsonWithoutTokenAsync(strUrl, JsonConvert.SerializeObject(countSelectedRecordReq));
                 // The raw response text is returned without parsing. An empty string means the
                 // call threw.
                 return strRes;
@@ -731,7 +731,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             try
             {
                 var (requestId, sign) = GetSign();
-                NumberOfVersionInstallationsReq countSelectedRecord = new NumberOfVersionInstallationsReq
+                NumberOfVersionInstallationsReq numberOfVersionInstallationsReq = new NumberOfVersionInstallationsReq
                 {
                     requestId = requestId,
                     sign = sign,
@@ -741,7 +741,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 string strDomain = GetDomain();
                 string strUrl = strDomain + "selector/plugin/numberOfVersionInstallations";
 
-                var strRes = await httpClientHelper.PostJsonWithoutTokenAsync(strUrl, JsonConvert.SerializeObject(countSelectedRecord));
+                var strRes = await httpClientHelper.PostJsonWithoutTokenAsync(strUrl, JsonConvert.SerializeObject(numberOfVersionInstallationsReq));
                 // The raw response is returned as text, and an empty string signals failure.
                 return strRes;
             }
@@ -807,7 +807,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
             try
             {
                 var (requestId, sign) = GetSign();
-                QueryUpdatePackageListReq saveLogReq = new QueryUpdatePackageListReq
+                QueryUpdatePackageListReq queryUpdatePackageListReq = new QueryUpdatePackageListReq
                 {
                     requestId = requestId,
                     sign = sign,
@@ -818,7 +818,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 string strDomain = GetDomain();
                 string strUrl = strDomain + "selectorPlug/plugPackage/queryUpdatePackageList";
 
-                var strRes = await httpClientHelper.PostJsonWithoutTokenAsync(strUrl, JsonConvert.SerializeObject(saveLogReq));
+                var strRes = await httpClientHelper.PostJsonWithoutTokenAsync(strUrl, JsonConvert.SerializeObject(queryUpdatePackageListReq));
                 ResDatas resDatas = JsonConvert.DeserializeObject<ResDatas>(strRes);
                 return resDatas;
             }
