@@ -698,7 +698,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                     merchantId = merchantId,
                     fullModel = fullModel,
                     productId = productId,
-                    dataSource = 1,
+                    dataSource = (int)UpdateType.OnlineSW,
                     modelPattern = modelPattern,
                     val = val,
                     versionId = versionId,

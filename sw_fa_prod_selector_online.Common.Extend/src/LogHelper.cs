@@ -40,7 +40,7 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                     // The upload is fire-and-forget so logging never waits on the network; its
                     // failures are not observed.
                     Task.Run(async () => {
-                        await APIHelper.SaveLogAsync(Cache.UserId, 1, Cache.PublishRecord?.Id, 2, $"v{Cache.Version}-{msg}---InnerExceptionMsg:{ex?.InnerException?.Message}", ex?.InnerException == null ? ex?.ToString() ?? string.Empty : ex.InnerException.StackTrace?.ToString());
+                        await APIHelper.SaveLogAsync(Cache.UserId, (int)PlugSource.OnlineSW, Cache.PublishRecord?.Id, (int)LogSource.Plug, $"v{Cache.Version}-{msg}---InnerExceptionMsg:{ex?.InnerException?.Message}", ex?.InnerException == null ? ex?.ToString() ?? string.Empty : ex.InnerException.StackTrace?.ToString());
                     });
                 }
             } catch {
