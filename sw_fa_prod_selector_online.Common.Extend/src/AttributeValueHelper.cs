@@ -20,10 +20,10 @@ namespace sw_fa_prod_selector_online.Common.Extend
             List<string> vals= new List<string>();
             if (!string.IsNullOrWhiteSpace(valStr))
             {
-                var tempTokes = valStr.Split(',');
-                for (int i = 0; i < tempTokes.Length; i++)
+                var tokens = valStr.Split(',');
+                for (int i = 0; i < tokens.Length; i++)
                 {
-                    vals.Add(tempTokes[i]);
+                    vals.Add(tokens[i]);
                 }
             }
             return vals;
@@ -38,12 +38,12 @@ namespace sw_fa_prod_selector_online.Common.Extend
             List<SingleSelectValModel> vals = new List<SingleSelectValModel>();
             if (!string.IsNullOrWhiteSpace(valStr))
             {
-                var tempTokes= valStr.Split(',');
-                for (int i = 0; i < tempTokes.Length; i++)
+                var tokens= valStr.Split(',');
+                for (int i = 0; i < tokens.Length; i++)
                 {
-                    if (vals.FirstOrDefault(x => x.SingleSelectVal == tempTokes[i]) == null)
+                    if (vals.FirstOrDefault(x => x.SingleSelectVal == tokens[i]) == null)
                     {
-                        vals.Add(new SingleSelectValModel { Index = i, SingleSelectVal = tempTokes[i] });
+                        vals.Add(new SingleSelectValModel { Index = i, SingleSelectVal = tokens[i] });
                     }                    
                 }
             }
@@ -67,28 +67,28 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 rangeModel.SpecificValues = new List<double>();
                 if (!string.IsNullOrWhiteSpace(valStr))
                 {
-                    string[] result = valStr.Split('/');
-                    string[] tempStrs = result[0].Split(',');
-                    for (int i = 0; i < tempStrs.Length; i++)
+                    string[] parts = valStr.Split('/');
+                    string[] items = parts[0].Split(',');
+                    for (int i = 0; i < items.Length; i++)
                     {
-                        if (tempStrs[i].Contains("~"))
+                        if (items[i].Contains("~"))
                         {
-                            var tempInfos = tempStrs[i].Split('~');
-                            rangeModel.MinNum = double.Parse(tempInfos[0]);
-                            rangeModel.MaxNum = double.Parse(tempInfos[1]);
+                            var bounds = items[i].Split('~');
+                            rangeModel.MinNum = double.Parse(bounds[0]);
+                            rangeModel.MaxNum = double.Parse(bounds[1]);
 
                         }
                         else
                         {
-                            rangeModel.SpecificValues.Add(double.Parse(tempStrs[i]));
+                            rangeModel.SpecificValues.Add(double.Parse(items[i]));
 
                         }
                     }
                     // Anything after a second "/" is ignored. Without a "/", StepUpValue keeps its
                     // default.
-                    if (result.Length == 2)
+                    if (parts.Length == 2)
                     {
-                        rangeModel.StepUpValue = Convert.ToDouble(result[1]);
+                        rangeModel.StepUpValue = Convert.ToDouble(parts[1]);
                     }
 
 
@@ -231,30 +231,30 @@ namespace sw_fa_prod_selector_online.Common.Extend
                             }
                             break;
                         case AttributeValueType.Single:
-                            List<SingleSelectValModel> SingleVals = new List<SingleSelectValModel>();
-                            bool isAdd = false;
+                            List<SingleSelectValModel> singleVals = new List<SingleSelectValModel>();
+                            bool hasBlank = false;
                             foreach (var val in vals)
                             {
                                 // A blank entry means "no value" for some pattern. It becomes a
                                 // single-space option placed first, ahead of the sorted options.
                                 if (string.IsNullOrWhiteSpace(val))
                                 {
-                                    isAdd = true;
+                                    hasBlank = true;
                                 }
                                 else
                                 {
                                     var tempVals = GetSingleValList(val);
-                                    SingleVals.AddRange(tempVals);
+                                    singleVals.AddRange(tempVals);
                                 }
                             }
-                            if (isAdd)
+                            if (hasBlank)
                             {
                                 attributeValueModel.SingleSelectVals.Add(new SingleSelectValModel { Index = 0, SingleSelectVal = " " });
                             }
                             // Sorting runs before de-duplication, so if the same value came from
                             // several inputs, the copy that sorts first is kept.
-                            SingleVals = ToSort(SingleVals);
-                            foreach (var item in SingleVals)
+                            singleVals = ToSort(singleVals);
+                            foreach (var item in singleVals)
                             {
                                 if (attributeValueModel.SingleSelectVals.FirstOrDefault(x => x.SingleSelectVal == item.SingleSelectVal) == null)
                                 {
@@ -296,11 +296,11 @@ namespace sw_fa_prod_selector_online.Common.Extend
         public static List<SingleSelectValModel> ToSort(List<SingleSelectValModel> vals)
         {
             var startNum = vals.Where(x => Char.IsDigit(x.SingleSelectVal.FirstOrDefault()));
-            var startEnum = vals.Where(x => !Char.IsDigit(x.SingleSelectVal.FirstOrDefault()));
-            var returnNums = new List<SingleSelectValModel>();
-            returnNums.AddRange(startNum.OrderBy(x=>double.Parse(Regex.Match(x.SingleSelectVal,@"\d+").Value)).ToList());
-            returnNums.AddRange(startEnum.OrderBy(x=>x.SingleSelectVal).ToList());
-            return returnNums;
+            var startText = vals.Where(x => !Char.IsDigit(x.SingleSelectVal.FirstOrDefault()));
+            var sortedVals = new List<SingleSelectValModel>();
+            sortedVals.AddRange(startNum.OrderBy(x=>double.Parse(Regex.Match(x.SingleSelectVal,@"\d+").Value)).ToList());
+            sortedVals.AddRange(startText.OrderBy(x=>x.SingleSelectVal).ToList());
+            return sortedVals;
         }
 
         /// <summary>
@@ -311,7 +311,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
         public static (List<SeProductCodeAttributeBM>, List<CodePatterLineVO>) AnalyData(Dictionary<string, string> changeValDic)
         {
             // Works on a copy, so the cached pattern list itself is never reassigned.
-            var codePatterLineVOsa= Cache.ProductSelectionRes.codePatterLineVOList.ToList();
+            var codePatterLineVOs= Cache.ProductSelectionRes.codePatterLineVOList.ToList();
             List<SeProductCodeAttributeBM> seProductCodeAttributes = new List<SeProductCodeAttributeBM>();
             try
             {
@@ -324,7 +324,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                     {
                         AttributeValueType attributeValueType = (AttributeValueType)(Convert.ToInt32(curProductCodeAttribute.type));
                         //判断订货系列是否符合变更数据规则
-                        foreach (var codePatterLineVO in codePatterLineVOsa)
+                        foreach (var codePatterLineVO in codePatterLineVOs)
                         {
                             var curCodepatterAttribute = codePatterLineVO.attributeValueList.FirstOrDefault(x => x.attributeMark == item.Key);
                             if (curCodepatterAttribute != null)
@@ -346,10 +346,10 @@ namespace sw_fa_prod_selector_online.Common.Extend
                                         
                                         break;
                                     case AttributeValueType.Single:
-                                        var attributeValueModels1 = AnalySisVal(attributeValueType, new List<string> { curCodepatterAttribute.value });
-                                        if (attributeValueModels1 != null && curCodepatterAttribute.attributeMark == item.Key)
+                                        var singleValueModel = AnalySisVal(attributeValueType, new List<string> { curCodepatterAttribute.value });
+                                        if (singleValueModel != null && curCodepatterAttribute.attributeMark == item.Key)
                                         {
-                                            if (attributeValueModels1.SingleSelectVals.Where(x => x.SingleSelectVal == item.Value).Count() > 0)
+                                            if (singleValueModel.SingleSelectVals.Where(x => x.SingleSelectVal == item.Value).Count() > 0)
                                             {
                                                 changeCodePatterLineVOs.Add(codePatterLineVO);
                                             }
@@ -365,7 +365,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                                 }
                             }
                         }
-                        codePatterLineVOsa = changeCodePatterLineVOs;
+                        codePatterLineVOs = changeCodePatterLineVOs;
                     }
                 }
 
@@ -374,14 +374,14 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 foreach (var item in Cache.ProductSelectionRes.productCodeAttributeList)
                 {
                     //对型号规则进行属性分组
-                    var filterVals = codePatterLineVOsa.Select(x => x.attributeValueList.FirstOrDefault(a => a.attributeMark == item.attributeMark)).Where(a => a != null).Select(x => x.value).Distinct().ToList();
+                    var filterVals = codePatterLineVOs.Select(x => x.attributeValueList.FirstOrDefault(a => a.attributeMark == item.attributeMark)).Where(a => a != null).Select(x => x.value).Distinct().ToList();
 
                     AttributeValueType attributeValueType = (AttributeValueType)(Convert.ToInt32(item.type));
                     // An attribute is left out when every surviving value is blank, or when no
                     // surviving pattern carries it at all.
                     if (filterVals.Where(x => string.IsNullOrWhiteSpace(x)).Count() < filterVals.Count)
                     {
-                        var keyValueModel = AnalySisVal(attributeValueType, filterVals);
+                        var attributeValueModel = AnalySisVal(attributeValueType, filterVals);
                       seProductCodeAttributes.Add(new SeProductCodeAttributeBM { attributeMark = item.attributeMark, 
                             productCodeIdList= item.productCodeIdList,
                             additionalAttributeGroup= item.additionalAttributeGroup,
@@ -399,7 +399,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                             stepValue= item.stepValue,
                             remarks= item.remarks,
                             attributeId= item.attributeId,
-                            AttributeValueModel=keyValueModel,
+                            AttributeValueModel=attributeValueModel,
                             isBuilderAttribute= item.isBuilderAttribute
                         });
                     }
@@ -411,7 +411,7 @@ namespace sw_fa_prod_selector_online.Common.Extend
                 LogHelper.WriteLog(typeof(AttributeValueHelper).Name, "AnalyData:" + ex.Message, ex, LogType.Error);
             }
 
-            return (seProductCodeAttributes, codePatterLineVOsa);
+            return (seProductCodeAttributes, codePatterLineVOs);
         }
 
 
