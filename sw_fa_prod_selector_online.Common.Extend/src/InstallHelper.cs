@@ -36,17 +36,17 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                 //卸载
                 var rk = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32).OpenSubKey("SOFTWARE\\SolidWorks\\AddIns");
                 if (rk != null) {
-                    var flag = false;
+                    var isInstalled = false;
                     foreach (var itemKeyName in rk.GetSubKeyNames()) {
                         // Another add-in's subkey may have no Title value; it is not this one.
                         if (rk.OpenSubKey(itemKeyName).GetValue("Title")?.ToString() == title) {
-                            flag = true;
+                            isInstalled = true;
                         }
                     }
                     rk.Close();
                     // The title is matched against Cache.Mark, so a different mark leaves other
                     // installed copies untouched.
-                    if (flag) {
+                    if (isInstalled) {
                         var rs = Uninstall(startPath, "sw-fa-prod-selector-online" + Cache.Mark + ".dll");
                         return (rs.Item1, rs.Item2);
                     }
@@ -83,7 +83,7 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                 p.Start();
                 // Standard output is read to the end before WaitForExit so a full pipe buffer
                 // cannot block both processes.
-                var Exception = p.StandardOutput.ReadToEnd();
+                var output = p.StandardOutput.ReadToEnd();
                 p.WaitForExit();
                 // A nonzero exit code returns RegAsm's own output text as the message.
                 if (p.ExitCode == 0) {
@@ -97,8 +97,8 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                     }
                     return (true, string.Empty);
                 }
-                LogHelper.WriteLog("InstallHelper", Exception);
-                return (false, Exception);
+                LogHelper.WriteLog("InstallHelper", output);
+                return (false, output);
             } catch (Exception ex) {
                 LogHelper.WriteLog("InstallHelper", $"绑定注册表失败：" + ex.Message, ex);
                 return (false, ex.Message);
@@ -120,13 +120,13 @@ namespace sw_fa_prod_selector_online.Common.Extend {
             p.StartInfo.UseShellExecute = false;
             p.StartInfo.CreateNoWindow = true;
             p.Start();
-            var Exception = p.StandardOutput.ReadToEnd();
+            var output = p.StandardOutput.ReadToEnd();
             p.WaitForExit();
             if (p.ExitCode == 0) {
                 return (true, string.Empty);
             }
-            LogHelper.WriteLog("InstallHelper", Exception);
-            return (false, Exception);
+            LogHelper.WriteLog("InstallHelper", output);
+            return (false, output);
         }
 
         /// <summary>

@@ -31,17 +31,17 @@ namespace sw_fa_prod_selector_online.Common.Extend {
         /// </summary>
         /// <param name="str">为空或不是表达式则返回false</param>
         public static bool MathEvalRetBool(string str) {
-            bool resultstr = false;
+            bool result = false;
             if (!string.IsNullOrWhiteSpace(str)) {
                 try {
                     org.matheval.Expression expression = new Expression(str);
                     // A non-boolean result or a parse error both return false.
-                    resultstr = expression.Eval<bool>();
+                    result = expression.Eval<bool>();
                 } catch (Exception ex) {
                     LogHelper.WriteLog("MathevalHelper", ex.Message, ex);
                 }
             }
-            return resultstr;
+            return result;
         }
     }
 }

@@ -10,11 +10,11 @@ namespace sw_fa_prod_selector_online.Common.Extend {
         /// <returns></returns>
         public string GetProgramPath() {
             // Drops the last path segment, e.g. C:\a\b\x.dll gives C:\a\b.
-            string[] pathStr = GetType().Assembly.Location.Split('\\', Path.DirectorySeparatorChar);
-            pathStr = pathStr.Take(pathStr.Count() - 1).ToArray();
+            string[] segments = GetType().Assembly.Location.Split('\\', Path.DirectorySeparatorChar);
+            segments = segments.Take(segments.Count() - 1).ToArray();
             string path = string.Empty;
-            for (int loop = 0; loop < pathStr.Length; loop++) {
-                path += pathStr[loop] + Path.DirectorySeparatorChar;
+            for (int loop = 0; loop < segments.Length; loop++) {
+                path += segments[loop] + Path.DirectorySeparatorChar;
             }
             return path.TrimEnd(Path.DirectorySeparatorChar);
         }

@@ -46,9 +46,9 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                 if (FileHelper.FileExistsWithBool(_programPathHelper.GetProgramPath() + "\\" + fileName)) {
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.Load(_programPathHelper.GetProgramPath() + "\\" + fileName);
-                    var rootNode = xmlDoc.GetElementsByTagName(key);
-                    if (rootNode.Count > 0) {
-                        return rootNode[0].InnerText;
+                    var nodes = xmlDoc.GetElementsByTagName(key);
+                    if (nodes.Count > 0) {
+                        return nodes[0].InnerText;
                     }
                     //返回失败，重新生成xml文件
                     var guid = Guid.NewGuid().ToString();
@@ -96,9 +96,9 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                     // A file without a Root element throws here and is only logged, leaving the
                     // cache unchanged.
                     var rootNodeList = xmlDoc.SelectSingleNode("Root").ChildNodes;
-                    foreach (XmlNode obj in rootNodeList) {
-                        var itemName = obj.Name;
-                        var itemText = obj.InnerText;
+                    foreach (XmlNode node in rootNodeList) {
+                        var itemName = node.Name;
+                        var itemText = node.InnerText;
 
                         switch (itemName) {
                             case "Guid":
@@ -153,9 +153,9 @@ namespace sw_fa_prod_selector_online.Common.Extend {
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.Load(_programPathHelper.GetProgramPath() + "\\" + fileName);
                     var rootNodeList = xmlDoc.SelectSingleNode("Root").ChildNodes;
-                    foreach (XmlNode obj in rootNodeList) {
-                        var itemName = obj.Name;
-                        var itemText = obj.InnerText;
+                    foreach (XmlNode node in rootNodeList) {
+                        var itemName = node.Name;
+                        var itemText = node.InnerText;
 
                         if (itemName == key) {
                             return itemText;
