@@ -29,7 +29,7 @@ namespace AlnoTo
         private BuildingStateChangeCallback buildingStateChangeEvents;
         private StartRunBuildingProcess startRunBuildingProcessEvents;
         private EndRunBuildingProcess endRunBuildingProcessEvents;
-        private CADBuilderAddLogEventCallback builderAddLogEvnets;
+        private CADBuilderAddLogEventCallback builderAddLogEvents;
         private SldWorks swApp;
         bool stepRunMark = true;
         string userName = Dns.GetHostName();
@@ -64,30 +64,29 @@ namespace AlnoTo
             {
                 return null;
             }
-            int processid = processId;
             IRunningObjectTable runObjTable = null;
             IEnumMoniker enumMoniker= null;
             IBindCtx bindCtx = null;
-            object obj = null;
-            string displayName = "SolidWorks_PID_" + Convert.ToString(processid);
+            object runningObject = null;
+            string displayName = "SolidWorks_PID_" + Convert.ToString(processId);
             try
             {
                 SwMaster.CreateBindCtx(0, out bindCtx);
                 bindCtx.GetRunningObjectTable(out runObjTable);
                 runObjTable.EnumRunning(out enumMoniker);
                 enumMoniker.Reset();
-                IntPtr val = new IntPtr(0);
-                IMoniker[] array = new IMoniker[1];
-                string text = null;
-                while (enumMoniker.Next(1, array, val) == 0)
+                IntPtr fetched = new IntPtr(0);
+                IMoniker[] monikers = new IMoniker[1];
+                string monikerName = null;
+                while (enumMoniker.Next(1, monikers, fetched) == 0)
                 {
-                    array[0].GetDisplayName(bindCtx, null, out text);
-                    if (text == displayName)
+                    monikers[0].GetDisplayName(bindCtx, null, out monikerName);
+                    if (monikerName == displayName)
                     {
-                        runObjTable.GetObject(array[0], out obj);
-                        swApp = (SldWorks)obj;
+                        runObjTable.GetObject(monikers[0], out runningObject);
+                        swApp = (SldWorks)runningObject;
                         setNowState(CADBuilderState.Ready);
-                        return obj;
+                        return runningObject;
                     }
                 }
             }
@@ -195,7 +194,7 @@ namespace AlnoTo
 
         public void addBuilderAddLogEvents(CADBuilderAddLogEventCallback callback)
         {
-            builderAddLogEvnets += callback;
+            builderAddLogEvents += callback;
         }
 
 
@@ -308,7 +307,7 @@ namespace AlnoTo
             isNewBuild = false;
             cover = "";
             targetFilePathOfStep = "";
-            Json[] properities = new Json[0];
+            Json[] checkResult = new Json[0];
             properties = new Json();
 
             /****基本参数****/
@@ -450,7 +449,7 @@ namespace AlnoTo
                 }
 
                 SwParamsDriver swDriver = new SwParamsDriver(modelType,modelingType, swDoc, swApp, config);
-                swDriver.start(missionData["params"], out resultMsg, out properities, processId, sourceFileExtension, file);
+                swDriver.start(missionData["params"], out resultMsg, out checkResult, processId, sourceFileExtension, file);
 
                 writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] resultMsg:" + resultMsg + System.Environment.NewLine);
 
@@ -561,10 +560,10 @@ namespace AlnoTo
 
 
             setBuildingState(ModelBuildState.Uploading);
-            string task1 ="";
-            string task2 = "";
+            string targetUploadResponse ="";
+            string stepUploadResponse = "";
 
-            string fileName1 = Path.GetFileName(targetFileName);
+            string targetUploadName = Path.GetFileName(targetFileName);
             if (requestType.ToUpper() == "GLB" && !File.Exists(targetFileName))
             {
                 targetFileName = stlFileName;
@@ -579,32 +578,30 @@ namespace AlnoTo
                 //以流的方式上传文件
                 Task.Run(async () =>
                 {
-                    string stringFile = await httpClientHelper.PostAsync(targetFileName, fileName1);
-                    task1 = stringFile;
+                    targetUploadResponse = await httpClientHelper.PostAsync(targetFileName, targetUploadName);
                 }).Wait();
 
                 if (shouldCreateStep)
                 {
-                    string fileName2 = requestId + ".step";
+                    string stepUploadName = requestId + ".step";
                     Task.Run(async () =>
                     {
-                        string stringFile = await httpClientHelper.PostAsync(stepFileName, fileName2);
-                        task2 = stringFile;
+                        stepUploadResponse = await httpClientHelper.PostAsync(stepFileName, stepUploadName);
                     }).Wait();
 
                     FileResModel fileResModel =
-                        JsonConvert.DeserializeObject<FileResModel>(task2);
+                        JsonConvert.DeserializeObject<FileResModel>(stepUploadResponse);
                     targetFilePathOfStep = fileResModel.data.fileUrl[0];
                     writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] 上传step成功：" + targetFilePathOfStep + System.Environment.NewLine);
                 }
 
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
                 nowState.errorNum++;
                 properties = new Json();
                 resultMsg = "建模异常(errCode:50001);";
-                LogHelper.WriteLog(GetType().Name, targetFileName + ":" + ex1.Message, null, LogType.Error);
+                LogHelper.WriteLog(GetType().Name, targetFileName + ":" + ex.Message, null, LogType.Error);
                 writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] 上传失败" + System.Environment.NewLine);
                 setNowState(CADBuilderState.Free);
                 watch.Stop();
@@ -616,7 +613,7 @@ namespace AlnoTo
             {
 
                 FileResModel fileResModel =
-                    JsonConvert.DeserializeObject<FileResModel>(task1);
+                    JsonConvert.DeserializeObject<FileResModel>(targetUploadResponse);
                 if (File.Exists(targetFileName))
                 {
                     url = fileResModel.data.fileUrl[0];
@@ -624,11 +621,11 @@ namespace AlnoTo
                     resultUploadPath = url;
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
                 nowState.errorNum++;
                 resultMsg = "建模异常(errCode:50002);";
-                LogHelper.WriteLog(GetType().Name, "上传返回失败:" + ex1.Message, null, LogType.Error);
+                LogHelper.WriteLog(GetType().Name, "上传返回失败:" + ex.Message, null, LogType.Error);
                 properties = new Json();
                 writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] 上传返回失败(" + putGroupName + "/" + url + ")" + System.Environment.NewLine);
                 setNowState(CADBuilderState.Free);
@@ -693,7 +690,7 @@ namespace AlnoTo
         private ModelBuildResult buildModel2(JsonObject missionData, out string resultMsg)
         {
             resultMsg = "";
-            Json[] properities = new Json[0];
+            Json[] checkResult = new Json[0];
             //处理进程id
             processId = this.swApp.GetProcessID();
             // 插件模式的设置只用于本次建模，不改动服务的设置
@@ -714,7 +711,7 @@ namespace AlnoTo
             FileInfo fileInfo = new FileInfo(sourceFilePath);
 
 
-            string buildModelName = missionData["modelingType"].Text();
+            string modelingType = missionData["modelingType"].Text();
 
             ModelDoc2 swDoc = openSwFile(sourceFilePath);
             // 如果打开失败，设置返回值，退出
@@ -729,8 +726,8 @@ namespace AlnoTo
             writeLog("[" + DateTime.Now.ToString() + "] 打开成功" + System.Environment.NewLine);
             try
             {
-                SwParamsDriver swDriver = new SwParamsDriver(modelType,Convert.ToDouble(buildModelName), swDoc, swApp, config);
-                swDriver.start(missionData["params"], out resultMsg, out properities, processId, "SLDPRT", sourceFilePath);
+                SwParamsDriver swDriver = new SwParamsDriver(modelType,Convert.ToDouble(modelingType), swDoc, swApp, config);
+                swDriver.start(missionData["params"], out resultMsg, out checkResult, processId, "SLDPRT", sourceFilePath);
 
                 Console.WriteLine("build-log:" + resultMsg);
 
@@ -948,7 +945,7 @@ namespace AlnoTo
             string requestType = missionData["requestType"].Text();
             string localfilePath = "";
             previewModelExt = "glb";
-            Json[] properities = new Json[0];
+            Json[] checkResult = new Json[0];
             // 建模计时开始
             Stopwatch watch = new System.Diagnostics.Stopwatch();
             watch.Start();
@@ -1056,31 +1053,31 @@ namespace AlnoTo
                 {
                     changeColour.SetColor(swDoc);
                 }
-                int res = 0;
+                int saveResult = 0;
                
-                string tempdFileName = getWorkspaceFilePath(createFolder.creatFilePath(config.rootTargetFilePath), keyPath + "." + "step");
+                string tempStepFileName = getWorkspaceFilePath(createFolder.creatFilePath(config.rootTargetFilePath), keyPath + "." + "step");
                 // 临时文件去掉话筒
                 swApp.SetUserPreferenceIntegerValue(75, 214);
-                res = swDoc.SaveAs3(tempdFileName, 0, 0);
+                saveResult = swDoc.SaveAs3(tempStepFileName, 0, 0);
 
                 
               
                 // An old glb of the same key is removed first, so a failed conversion falls back to STL.
                 File.Delete(targetFileName);
-                stepToGlb.stepToGlb(tempdFileName, targetFileName, config);
+                stepToGlb.stepToGlb(tempStepFileName, targetFileName, config);
                 if (!File.Exists(targetFileName))
                 {
                     previewModelExt = "stl";
                     targetFileName = getWorkspaceFilePath(createFolder.creatFilePath(config.rootTargetFilePath), keyPath + "." + "stl");
-                    res = swDoc.SaveAs3(targetFileName, 0, 0);
+                    saveResult = swDoc.SaveAs3(targetFileName, 0, 0);
                 }               
-                int res2 = swDoc.SaveAs3(targetImgFileName, 0, 0);
+                int imgSaveResult = swDoc.SaveAs3(targetImgFileName, 0, 0);
                
 
                 writeLog(string.Format("[{0}] 输出路径{1}:{2} {3}", new object[]
                             {
                             DateTime.Now.ToString("HH:mm:ss:fff"),
-                            res,
+                            saveResult,
                             targetFileName,
                             Environment.NewLine
                             }));
@@ -1088,7 +1085,7 @@ namespace AlnoTo
                             {
 
                             DateTime.Now.ToString("HH:mm:ss:fff"),
-                            res2,
+                            imgSaveResult,
                             targetImgFileName,
                             Environment.NewLine
                             }));
@@ -1106,10 +1103,10 @@ namespace AlnoTo
                 return ModelBuildResult.BuildError;
             }
             setBuildingState(ModelBuildState.Uploading);
-            string task1 = ""; string task2 = "";
+            string targetUploadResponse = ""; string imgUploadResponse = "";
 
-            string fileName1 = Path.GetFileNameWithoutExtension(targetFileName);
-            string getFileName = Path.GetFileName(targetFileName);
+            string targetBaseName = Path.GetFileNameWithoutExtension(targetFileName);
+            string targetUploadName = Path.GetFileName(targetFileName);
             //上传
             try
             {
@@ -1117,25 +1114,23 @@ namespace AlnoTo
                 //以流的方式上传文件
                 Task.Run(async () =>
                 {
-                    string stringFile = await httpClientHelper.PostAsync(targetFileName, getFileName);
-                    task1 = stringFile;
+                    targetUploadResponse = await httpClientHelper.PostAsync(targetFileName, targetUploadName);
                 }).Wait();
 
                 Task.Run(async () =>
                 {
-                    string stringFile = await httpClientHelper.PostAsync(targetImgFileName, fileName1 + "." + imgType);
-                    task2 = stringFile;
+                    imgUploadResponse = await httpClientHelper.PostAsync(targetImgFileName, targetBaseName + "." + imgType);
                 }).Wait();
 
                 FileResModel fileResModel =
-                     JsonConvert.DeserializeObject<FileResModel>(task1);
-                FileResModel fileResModel2 =
-                   JsonConvert.DeserializeObject<FileResModel>(task2);
+                     JsonConvert.DeserializeObject<FileResModel>(targetUploadResponse);
+                FileResModel imgResModel =
+                   JsonConvert.DeserializeObject<FileResModel>(imgUploadResponse);
 
                 if (File.Exists(targetFileName))
                 {
                     url = fileResModel.data.fileUrl[0];
-                    cover = fileResModel2.data.fileUrl[0];
+                    cover = imgResModel.data.fileUrl[0];
                     resultUploadPath = url;
 
                 }
@@ -1143,11 +1138,11 @@ namespace AlnoTo
                 writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] 上传成功(" + putGroupName + "/" + resultUploadPath + ")" + System.Environment.NewLine);
                 writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] 上传成功(" + putGroupName + "/" + cover + ")" + System.Environment.NewLine);
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
                 nowState.errorNum++;
                 resultMsg = "上传失败";
-                LogHelper.WriteLog(GetType().Name, targetFileName + ":" + ex3.Message, null, LogType.Error);
+                LogHelper.WriteLog(GetType().Name, targetFileName + ":" + ex.Message, null, LogType.Error);
                 writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] 上传失败" + System.Environment.NewLine);
                 setNowState(CADBuilderState.Free);
                 watch.Stop();
@@ -1180,7 +1175,7 @@ namespace AlnoTo
             writeLog(buildInfoLog);
             //处理进程id
             processId = this.swApp.GetProcessID();
-            string localfilePath;
+            string targetFilePath;
             string noEquationsFileName;
             string noEquationsFileNameExtension;
             //上传路径
@@ -1262,17 +1257,17 @@ namespace AlnoTo
 
             string requestType = missionData["requestType"].Text();
             //在工作空间里创建输出文件夹
-            localfilePath = getWorkspaceFilePath(createFolder.creatFilePath(config.rootTargetFilePath), keyPath + "." + requestType);
+            targetFilePath = getWorkspaceFilePath(createFolder.creatFilePath(config.rootTargetFilePath), keyPath + "." + requestType);
             bool isExistCache = false;
             if (useCache)
             {
-                FileInfo fileInfoCache = new FileInfo(localfilePath);
+                FileInfo fileInfoCache = new FileInfo(targetFilePath);
                 if (fileInfoCache.Exists)
                 {
                     isExistCache = true;
                 }
                 string cacheExist = isExistCache ? "存在目标缓存" : "未找到目标缓存";
-                writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] " + cacheExist + "(" + localfilePath + ")" + System.Environment.NewLine);
+                writeLog("[" + DateTime.Now.ToString("HH:mm:ss:fff") + "] " + cacheExist + "(" + targetFilePath + ")" + System.Environment.NewLine);
             }
             //打开 零件
             setBuildingState(ModelBuildState.Opening);
@@ -1282,7 +1277,7 @@ namespace AlnoTo
             setBuildingState(ModelBuildState.Building);
             try
             {
-                ExtractEquation output = new ExtractEquation(swApp,config, processId, doc);
+                ExtractEquation extractEquation = new ExtractEquation(swApp,config, processId, doc);
                 if (sourceFileName.ToUpper().Contains("SLDPRT"))
                 {
                     //输出文件位置
@@ -1291,14 +1286,14 @@ namespace AlnoTo
                     //文件名补上后缀名
                     noEquationsFileNameExtension = keyPath + ".SLDPRT";
                     //驱动方程式对象
-                    equation = output.SldprtEquations(doc);
+                    equation = extractEquation.SldprtEquations(doc);
 
                 }
                 else
                 {
                     //输出文件位置
                     noEquationsFileName = getWorkspaceFilePath(createFolder.creatFilePath(config.rootTargetFilePath), keyPath + ".SLDASM");
-                    equation = output.SldasmEquations(doc, sourceFilePath);
+                    equation = extractEquation.SldasmEquations(doc, sourceFilePath);
                     noEquationsFileNameExtension = keyPath + ".SLDASM";
                 }
                 doc.SaveAs3(noEquationsFileName, 0, 0);
@@ -1357,7 +1352,7 @@ namespace AlnoTo
             }
 
             setBuildingState(ModelBuildState.Uploading);
-            string task3 = "";
+            string uploadResponse = "";
             //上传附件
             try
             {
@@ -1366,16 +1361,15 @@ namespace AlnoTo
                 {
                     Task.Run(async () =>
                     {
-                        string stringFile = await httpClientHelper.PostAsync(noEquationsFileName, noEquationsFileNameExtension);
-                        task3 = stringFile;
+                        uploadResponse = await httpClientHelper.PostAsync(noEquationsFileName, noEquationsFileNameExtension);
                     }).Wait();
-                    FileResModel fileResModel3 =
-                        JsonConvert.DeserializeObject<FileResModel>(task3);
-                    noEquationUrl = fileResModel3.data.fileUrl[0];
+                    FileResModel fileResModel =
+                        JsonConvert.DeserializeObject<FileResModel>(uploadResponse);
+                    noEquationUrl = fileResModel.data.fileUrl[0];
 
                 }
             }
-            catch (Exception ex3)
+            catch (Exception ex)
             {
                 nowState.errorNum++;
                 resultMsg = "上传失败";
@@ -1500,7 +1494,7 @@ namespace AlnoTo
         /// <param name="msg"></param>
         private void writeLog(string msg)
         {
-            builderAddLogEvnets?.Invoke(msg);
+            builderAddLogEvents?.Invoke(msg);
         }
 
         /// <summary>
@@ -1541,7 +1535,7 @@ namespace AlnoTo
 
             try
             {
-                ImportStepData val = (ImportStepData)swApp.GetImportFileData("C:\\Users\\win\\Desktop\\用于打开测试.SLDPRT");
+                ImportStepData importData = (ImportStepData)swApp.GetImportFileData("C:\\Users\\win\\Desktop\\用于打开测试.SLDPRT");
                
             }
             catch (Exception ex)
@@ -1588,14 +1582,14 @@ namespace AlnoTo
             return true;
 
         }
-        int i = 0;
+        int openFileTestCount = 0;
         public void openFileTest()
         {
-            i++;
-            if (i < 12) {
+            openFileTestCount++;
+            if (openFileTestCount < 12) {
                 try
                 {
-                    ImportStepData val = (ImportStepData)swApp.GetImportFileData("C:\\Users\\win\\Desktop\\用于打开测试.SLDPRT");
+                    ImportStepData importData = (ImportStepData)swApp.GetImportFileData("C:\\Users\\win\\Desktop\\用于打开测试.SLDPRT");
                     
                 }
                 catch (Exception ex)
@@ -1616,28 +1610,27 @@ namespace AlnoTo
             Thread.Sleep(30000);
             // 拿到进程编号
             this.processId = process.Id;
-            int processid = processId;
             IRunningObjectTable runObjTable = null;
             IEnumMoniker enumMoniker = null;
             IBindCtx bindCtx = null;
-            object obj = null;
-            string displayName = "SolidWorks_PID_" + Convert.ToString(processid);
+            object runningObject = null;
+            string displayName = "SolidWorks_PID_" + Convert.ToString(processId);
             try
             {
                 SwMaster.CreateBindCtx(0, out bindCtx);
                 bindCtx.GetRunningObjectTable(out runObjTable);
                 runObjTable.EnumRunning(out enumMoniker);
                 enumMoniker.Reset();
-                IntPtr val = new IntPtr(0);
-                IMoniker[] array = new IMoniker[1];
-                string text = null;
-                while (enumMoniker.Next(1, array, val) == 0)
+                IntPtr fetched = new IntPtr(0);
+                IMoniker[] monikers = new IMoniker[1];
+                string monikerName = null;
+                while (enumMoniker.Next(1, monikers, fetched) == 0)
                 {
-                    array[0].GetDisplayName(bindCtx, null, out text);
-                    if (text == displayName)
+                    monikers[0].GetDisplayName(bindCtx, null, out monikerName);
+                    if (monikerName == displayName)
                     {
-                        runObjTable.GetObject(array[0], out obj);
-                        swApp = (SldWorks)obj;
+                        runObjTable.GetObject(monikers[0], out runningObject);
+                        swApp = (SldWorks)runningObject;
                     }
                 }
             }
@@ -1695,17 +1688,17 @@ namespace AlnoTo
         public string SaveSTPSTEPCallWithTimeout(string targetFileName,ModelDoc2 swDoc, int timeoutMilliseconds)
         {
             Thread threadToKill = null;
-            string OutputFileMsg = "";
-            Auto3dBuilderServer.core.function.OutputFile output = new Auto3dBuilderServer.core.function.OutputFile(swApp, swDoc, targetFileName, processId, config);
+            string outputFileMsg = "";
+            OutputFile output = new OutputFile(swApp, swDoc, targetFileName, processId, config);
             Action wrappedAction = () =>
             {
                 threadToKill = Thread.CurrentThread;
-                OutputFileMsg = output.OutputSTPSTEP();
+                outputFileMsg = output.OutputSTPSTEP();
             };
             IAsyncResult result = wrappedAction.BeginInvoke(null, null);
             if (result.AsyncWaitHandle.WaitOne(timeoutMilliseconds))
             {
-                return OutputFileMsg;
+                return outputFileMsg;
             }
             else
             {
@@ -1723,17 +1716,17 @@ namespace AlnoTo
         public string SaveGLBCallWithTimeout(string targetFileName,string stepFileName,string stlFileName, ModelDoc2 swDoc, int timeoutMilliseconds)
         {
             Thread threadToKill = null;
-            string OutputFileMsg = "";
-            Auto3dBuilderServer.core.function.OutputFile output = new Auto3dBuilderServer.core.function.OutputFile(swApp, swDoc, targetFileName, processId, config);
+            string outputFileMsg = "";
+            OutputFile output = new OutputFile(swApp, swDoc, targetFileName, processId, config);
             Action wrappedAction = () =>
             {
                 threadToKill = Thread.CurrentThread;
-                OutputFileMsg = output.OutputGLB(stepFileName,stlFileName);
+                outputFileMsg = output.OutputGLB(stepFileName,stlFileName);
             };
             IAsyncResult result = wrappedAction.BeginInvoke(null, null);
             if (result.AsyncWaitHandle.WaitOne(timeoutMilliseconds))
             {
-                return OutputFileMsg;
+                return outputFileMsg;
             }
             else
             {
