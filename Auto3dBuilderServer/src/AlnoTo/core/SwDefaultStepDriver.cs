@@ -27,7 +27,7 @@ namespace AlnoTo.core
         private string driveResultMsg = "";
         private int warningNum;
         private int stepIndex;
-        private string missiontType = "";
+        private string missionType = "";
         private double modelingType;
         private string fileNameWithExt = "";
         private string fileType = "sldprt";
@@ -48,7 +48,7 @@ namespace AlnoTo.core
         {
             this.modelDoc = mDoc;
             this.stepIndex = stepIndex;
-            this.missiontType = missionType;
+            this.missionType = missionType;
             this.modelingType = modelingType;
             FileInfo fi = new FileInfo(mDoc.GetPathName());
             this.fileNameWithExt = fi.Name;
@@ -73,13 +73,13 @@ namespace AlnoTo.core
             // assembly branch, which returns early and leaves all entries null.
             checkItems = new Json[steps.Length];
             //添加方程式
-            if (missiontType == "rebuildPlug" && fileType == "SLDPRT" && modelingType == 1)
+            if (missionType == "rebuildPlug" && fileType == "SLDPRT" && modelingType == 1)
             {
                 ExtractEquation eqs = new ExtractEquation(swApp, default(CADBuilderConfig), 0, modelDoc);
                 eqs.deletSldprtEquation(modelDoc);
                 modelDoc.ShowConfiguration2(configName);
             }
-            if (missiontType == "rebuild" || missiontType == "rebuildPlug")
+            if (missionType == "rebuild" || missionType == "rebuildPlug")
             {
                 // Assemblies in modeling type 1 run only their subModel steps, in parallel, and
                 // produce no per-step check items.
@@ -96,7 +96,7 @@ namespace AlnoTo.core
                 // Clears leftovers from the previous step, because the suppress steps act on
                 // whatever is currently selected.
                 modelDoc.ClearSelection2(true);
-                bool isSucess = false;
+                bool isSuccess = false;
                 String driveType = steps[i]["driveType"].Text();
                 String errorMsg = "";
                 Json[] subResults = new Json[0];
@@ -105,7 +105,7 @@ namespace AlnoTo.core
                 string[] wrongKind = { "var", "visiable", "groupVisiable", "arrayC", "material" };
                 if (fileType == "SLDASM" && wrongKind.Contains(driveType))
                 {
-                    isSucess = false;
+                    isSuccess = false;
                     errorMsg = driveType + "属性不可用";
                 }
                 else
@@ -116,42 +116,42 @@ namespace AlnoTo.core
                         {
                             //驱动方程式
                             case "var":
-                                isSucess = VarDriveType(steps[i], i, out errorMsg);
+                                isSuccess = VarDriveType(steps[i], i, out errorMsg);
                                 break;
                             //驱动尺寸
                             case "dim":
-                                isSucess = DimDriveType(steps[i], i, out errorMsg);
+                                isSuccess = DimDriveType(steps[i], i, out errorMsg);
                                 break;
                             case "config":
-                                isSucess = ConfigDriveType(steps[i], i, out errorMsg);
+                                isSuccess = ConfigDriveType(steps[i], i, out errorMsg);
                                 break;
                             case "keyConfig":
-                                isSucess = ConfigDriveType(steps[i], i, out errorMsg);
+                                isSuccess = ConfigDriveType(steps[i], i, out errorMsg);
                                 break;
                             //环形阵列
                             case "arrayC":
-                                isSucess = ArrayCDriveType(steps[i], i, out errorMsg);
+                                isSuccess = ArrayCDriveType(steps[i], i, out errorMsg);
                                 break;
                             //特征
                             case "visiable":
-                                isSucess = VisiableDriveType(steps[i], i, out errorMsg);
+                                isSuccess = VisiableDriveType(steps[i], i, out errorMsg);
                                 break;
                             //组
                             case "groupVisiable":
-                                isSucess = GroupVisiableDriveType(steps[i], i, out errorMsg);
+                                isSuccess = GroupVisiableDriveType(steps[i], i, out errorMsg);
                                 break;
                             //material
                             case "material":
-                                isSucess = MaterialDriveType(steps[i], i, out errorMsg);
+                                isSuccess = MaterialDriveType(steps[i], i, out errorMsg);
                                 break;
                             case "subModel":
-                                isSucess = SubModelDriveType(steps[i], i, out errorMsg, out subResults, files);
+                                isSuccess = SubModelDriveType(steps[i], i, out errorMsg, out subResults, files);
                                 break;
                             case "keyVar":
-                                isSucess = keyVarDriveType(steps[i], i, out errorMsg);
+                                isSuccess = keyVarDriveType(steps[i], i, out errorMsg);
                                 break;
                             case "tempVar":
-                                isSucess = true;
+                                isSuccess = true;
                                 break;
                             // An unknown driveType is recorded in the warnings and marked failed,
                             // but it does not stop the remaining steps.
@@ -163,7 +163,7 @@ namespace AlnoTo.core
                     }
                     catch (Exception ex)
                     {
-                        isSucess = false;
+                        isSuccess = false;
                         LogHelper.WriteLog(this.GetType().Name, string.Format("属性未知错误:{0}.{1}.*****{2}*****类型错误({3}).", stepIndex, i + 1, steps[i]["interfaceName"].Text(), steps[i]["driveType"].Text()), ex, LogType.Error);
                         errorMsg = "属性未知错误";
                     }
@@ -173,7 +173,7 @@ namespace AlnoTo.core
                 String driveStepId = steps[i]["model_interface_id"].Text();
                 checkItems[i] = new Json();
                 checkItems[i].addProperty("id", driveStepId);
-                checkItems[i].addProperty("status", isSucess);
+                checkItems[i].addProperty("status", isSuccess);
                 checkItems[i].addProperty("msg", errorMsg);
                 if (subResults.Length != 0)
                 {
@@ -200,7 +200,7 @@ namespace AlnoTo.core
                 log(string.Format("{0}.{1}.", stepIndex, i + 1), alias, msg + "(" + interfaceName + ").");
                 return false;
             }
-            if (missiontType == "check") { return true; }
+            if (missionType == "check") { return true; }
             try
             {
                 double newValue = step["value"].Number();
@@ -228,7 +228,7 @@ namespace AlnoTo.core
                 log(string.Format("{0}.{1}.", stepIndex, i + 1), alias, msg + "(" + interfaceName + ").");
                 return false;
             }
-            if (missiontType == "check") { return true; }
+            if (missionType == "check") { return true; }
             double newValue = step["value"].Number();
             return SetEquationValue(interfaceName, newValue);
         }
@@ -253,15 +253,15 @@ namespace AlnoTo.core
                 log(string.Format("{0}.{1}.", stepIndex, i + 1), alias, msg + "(" + interfaceName + ").");
                 return false;
             }
-            if (missiontType == "check") { return true; }
+            if (missionType == "check") { return true; }
             //角度
-            int lll = dim.GetType();
+            int dimensionType = dim.GetType();
             double valuefinal;
-            if (lll == 2)
+            if (dimensionType == 2)
             {
                 valuefinal = (Math.PI / 180) * step["value"].Number();
             }
-            else if (lll == 1)
+            else if (dimensionType == 1)
             {
                 valuefinal = step["value"].Number() / dimUnit;
             }
@@ -295,10 +295,10 @@ namespace AlnoTo.core
                 log(string.Format("{0}.{1}.", stepIndex, i + 1), alias, msg + "(" + interfaceName + ").");
                 return false;
             }
-            if (missiontType == "check") { return true; }
+            if (missionType == "check") { return true; }
             // 圆周阵列阵个数
-            double num = step["value"].Number();
-            dim.SystemValue = num;
+            double instanceCount = step["value"].Number();
+            dim.SystemValue = instanceCount;
             return true;
         }
 
@@ -323,18 +323,18 @@ namespace AlnoTo.core
                 }
             }
 
-            if (missiontType == "check") { return true; }
+            if (missionType == "check") { return true; }
             try
             {
                 // The cast to PartDoc throws for an assembly, and that is reported as the feature
                 // not existing.
                 PartDoc partDoc = (PartDoc)modelDoc;
-                Feature f = (Feature)partDoc.FeatureByName(interfaceName);
-                string featureKind = f.GetTypeName();
-                bool msu = f.IsSuppressed();
+                Feature feature = (Feature)partDoc.FeatureByName(interfaceName);
+                string featureKind = feature.GetTypeName();
+                bool isSuppressed = feature.IsSuppressed();
                 // With checkExtraction set to 1, a sketch that is already suppressed is left
                 // alone.
-                if (checkExtraction == "1" && featureKind == "ProfileFeature" && msu)
+                if (checkExtraction == "1" && featureKind == "ProfileFeature" && isSuppressed)
                 {
                     return true;
                 }
@@ -372,7 +372,7 @@ namespace AlnoTo.core
                 log(string.Format("{0}.{1}.", stepIndex, i + 1), alias, msg + "(" + interfaceName + ").");
                 return false;
             }
-            if (missiontType == "check") { return true; }
+            if (missionType == "check") { return true; }
             // Acts on the folder selected above.
             if (step["value"].Integer() == 1)
             {
@@ -397,29 +397,29 @@ namespace AlnoTo.core
         /// </summary>
         private bool SubModelDriveType2(JsonObject steps, String files)
         {
-            int ThreadNum = Int32.Parse(config.maxAssemblyProcess);
-            List<Task> TaskList = new List<Task>();
+            int maxRunning = Int32.Parse(config.maxAssemblyProcess);
+            List<Task> taskList = new List<Task>();
             for (int i = 0; i < steps.Length; i++)
             {
                 if (steps[i]["driveType"].Text() != "subModel") { continue; };
                 var step = steps[i];
                 //多线程
-                ThreadAssembly thread = new ThreadAssembly(modelDoc, swApp, files, missiontType, modelingType, processId, step, fileName, config);
-                Task myTask = Task.Run(() =>
+                ThreadAssembly subModelWorker = new ThreadAssembly(modelDoc, swApp, files, missionType, modelingType, processId, step, fileName, config);
+                Task subModelTask = Task.Run(() =>
                 {
 
                     Thread.Sleep(100);
-                    thread.threadAssembly();
+                    subModelWorker.threadAssembly();
                 });
-                TaskList.Add(myTask);
+                taskList.Add(subModelTask);
                 //这儿控制线程
-                if ((TaskList.Count >= (ThreadNum)))
+                if (taskList.Count >= maxRunning)
                 {
-                    Task.WaitAny(TaskList.ToArray());
-                    TaskList = TaskList.Where(t => t.Status != TaskStatus.RanToCompletion).ToList();
+                    Task.WaitAny(taskList.ToArray());
+                    taskList = taskList.Where(t => t.Status != TaskStatus.RanToCompletion).ToList();
                 }
             }
-            Task.WaitAll(TaskList.ToArray());
+            Task.WaitAll(taskList.ToArray());
             return true;
         }
 
@@ -442,7 +442,7 @@ namespace AlnoTo.core
             // The component's configuration is read from the assembly while it is still the active
             // document, before the part is opened.
             String subConfigName = eqs.subConfigName(interfaceName);
-            if (missiontType == "check")
+            if (missionType == "check")
             {
                 subDoc = openSwFile(extractSldprtPath);
             }
@@ -482,14 +482,14 @@ namespace AlnoTo.core
                 log(string.Format("{0}.{1}.", stepIndex, i + 1), alias, msg + "(" + interfaceName + ").");
                 return false;
             }
-            SwParamsDriver driver = new SwParamsDriver(missiontType, modelingType, subDoc, swApp, config);
-            bool sucess = driver.start(subSteps, out msg, out subCheckResult, processId, subConfigName, files);
+            SwParamsDriver driver = new SwParamsDriver(missionType, modelingType, subDoc, swApp, config);
+            bool success = driver.start(subSteps, out msg, out subCheckResult, processId, subConfigName, files);
             // Closed after driving however it was opened.
             swApp.CloseDoc(extractSldprtPath);
 
             // In check mode, any message from the nested driver fails the step, even when that
             // driver reported success.
-            if (missiontType == "check")
+            if (missionType == "check")
             {
                 if (msg == "")
                 {
@@ -503,7 +503,7 @@ namespace AlnoTo.core
 
             }
 
-            return sucess;
+            return success;
         }
 
         /// <summary>
@@ -513,24 +513,24 @@ namespace AlnoTo.core
         public static bool OpenCSV(string filePath, out DataTable dt)
         {
             dt = new DataTable();
-            FileStream fs1 = null;
+            FileStream fs = null;
             StreamReader sr = null;
             try
             {
                 System.Text.Encoding encoding = System.Text.Encoding.Default;
-                fs1 = new FileStream(filePath, FileMode.Open, FileAccess.Read);
-                sr = new StreamReader(fs1, encoding);
+                fs = new FileStream(filePath, FileMode.Open, FileAccess.Read);
+                sr = new StreamReader(fs, encoding);
                 string sline = "";
                 string[] arrayLine = null;
                 string[] header = null;
                 int count = 0;
-                bool firstClum = true;
+                bool isHeaderLine = true;
                 while ((sline = sr.ReadLine()) != null)
                 {
-                    if (firstClum)
+                    if (isHeaderLine)
                     {
                         header = sline.Split(',');
-                        firstClum = false;
+                        isHeaderLine = false;
                         count = header.Length;
                         for (int i = 0; i < count; i++)
                         {
@@ -567,7 +567,7 @@ namespace AlnoTo.core
             {
                 // Closed on every path, also when a short row or a read error ends the loop.
                 sr?.Close();
-                fs1?.Close();
+                fs?.Close();
             }
         }
 
@@ -577,15 +577,15 @@ namespace AlnoTo.core
             int warnings = 0;
             // Tries to open the file as a part first and falls back to an assembly. Returns null
             // if neither works.
-            ModelDoc2 swAssyDoc = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocPART, 0, null, ref errors, ref warnings);
-            if (swAssyDoc == null)
+            ModelDoc2 swPartDoc = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocPART, 0, null, ref errors, ref warnings);
+            if (swPartDoc == null)
             {
                 return swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocASSEMBLY, 0, null, ref errors, ref warnings);
 
             }
             else
             {
-                return swAssyDoc;
+                return swPartDoc;
             }
 
         }
@@ -594,8 +594,7 @@ namespace AlnoTo.core
         {
             try
             {
-                EquationMgr eqMgr = null;
-                eqMgr = (EquationMgr)modelDoc.GetEquationMgr();
+                EquationMgr eqMgr = modelDoc.GetEquationMgr();
                 int eqIndex;
                 string correctName;
                 eqIndex = GetEquationIndexByName(name, out correctName);
@@ -603,8 +602,8 @@ namespace AlnoTo.core
                 {
                     // Rewrites the whole equation as "name"=value, which replaces any formula it
                     // held. The value uses the current culture's number format.
-                    string comm = "\"" + correctName + "\"=" + newValue.ToString();
-                    eqMgr.set_Equation(eqIndex, comm);
+                    string equation = "\"" + correctName + "\"=" + newValue.ToString();
+                    eqMgr.set_Equation(eqIndex, equation);
                     LogHelper.WriteLog(this.GetType().Name, string.Format("驱动模型:{0}-值为{1}，结果为:true", name, newValue), null, LogType.Info);
                     return true;
                 }
@@ -627,8 +626,7 @@ namespace AlnoTo.core
         /// </summary>
         private int GetEquationIndexByName(string name, out string correctName)
         {
-            EquationMgr eqMgr = null;
-            eqMgr = (EquationMgr)modelDoc.GetEquationMgr();
+            EquationMgr eqMgr = modelDoc.GetEquationMgr();
             correctName = name ?? "";
             for (int i = 0; i <= eqMgr.GetCount() - 1; i++)
             {
@@ -660,15 +658,15 @@ namespace AlnoTo.core
         /// </summary>
         public string subConfigName(string interfaceName)
         {
-            Component2 Txcomp = modelDoc.ConfigurationManager.ActiveConfiguration.GetRootComponent3(true);
-            object[] allTcomps = (object[])Txcomp.GetChildren();
+            Component2 rootComponent = modelDoc.ConfigurationManager.ActiveConfiguration.GetRootComponent3(true);
+            object[] children = (object[])rootComponent.GetChildren();
             String referencedConfString = "";
-            for (int i = 0; i < allTcomps.Length; i++)
+            for (int i = 0; i < children.Length; i++)
             {
-                Component2 tempTxComp = (Component2)allTcomps[i];
-                if (tempTxComp.Name2.Contains(interfaceName))
+                Component2 component = (Component2)children[i];
+                if (component.Name2.Contains(interfaceName))
                 {
-                    referencedConfString = tempTxComp.ReferencedConfiguration;
+                    referencedConfString = component.ReferencedConfiguration;
                     break;
                 }
             }

@@ -43,13 +43,13 @@ namespace AlnoTo.core
             msg = "";
 
             string selConfigMsg = "";
-            string setMetrilMsg = "";
+            string materialMsg = "";
             string configMsg = "";
-            bool data_result = true;
+            bool configSelected = true;
 
-            SetMetrial sm = new SetMetrial();
+            SetMetrial materialSetter = new SetMetrial();
 
-            string  driveType = "";
+            string  keyConfigValue = "";
 
             //选择配置
             for (int i = 0; i < inputParams.Length; i++)
@@ -59,7 +59,7 @@ namespace AlnoTo.core
                {
                     if (step[m]["driveType"].Text() == "keyConfig")
                     {
-                        driveType = step[m]["value"].Text();
+                        keyConfigValue = step[m]["value"].Text();
                     }
                }
             }
@@ -67,9 +67,9 @@ namespace AlnoTo.core
             
             // For "rebuildPlug" the configuration is switched only when a keyConfig value was
             // given; "rebuild" always switches.
-            if (missionType == "rebuild" || (missionType == "rebuildPlug" && driveType!= ""))
+            if (missionType == "rebuild" || (missionType == "rebuildPlug" && keyConfigValue!= ""))
             {
-                data_result = selectConfig(inputParams, out selConfigMsg, out showConfigName);
+                configSelected = selectConfig(inputParams, out selConfigMsg, out showConfigName);
             }
             else
             {
@@ -84,20 +84,20 @@ namespace AlnoTo.core
             //开始设置材料
             if (missionType == "rebuild")
             {
-                ChangeColour cc = new ChangeColour();
+                ChangeColour changeColour = new ChangeColour();
                 // Colour threads are removed before materials are applied, so a fallback colour
                 // starts from a cleared model.
-                cc.RemoveThread(modelDoc);
+                changeColour.RemoveThread(modelDoc);
                 // Colour is applied when material setting fails or when the chosen configuration
                 // did not exist.
-                if (!sm.setMetrial(inputParams, out setMetrilMsg, out configMsg, config.matLibPath, showConfigName, modelDoc) || !data_result)
+                if (!materialSetter.setMetrial(inputParams, out materialMsg, out configMsg, config.matLibPath, showConfigName, modelDoc) || !configSelected)
                 {
-                    cc.SetColor(modelDoc);
+                    changeColour.SetColor(modelDoc);
                 }
             }
 
 
-            List<Json> newCheck= new List<Json>();
+            List<Json> checkItems= new List<Json>();
 
             for (int i = 0; i < inputParams.Length; i++)
             {
@@ -106,11 +106,11 @@ namespace AlnoTo.core
                 SwDefaultStepDriver stepDriver = new SwDefaultStepDriver(missionType, modelingType, swApp, modelDoc, i + 1, processId, config);
                 // Step numbers passed to the driver are one-based, matching the numbers written in
                 // the failure log.
-                bool success = stepDriver.driver(inputParams[i], out string strMsg, out Json[] check, files, showConfigName);
+                bool success = stepDriver.driver(inputParams[i], out string stepMsg, out Json[] stepCheckItems, files, showConfigName);
 
-                msg += strMsg;
+                msg += stepMsg;
              
-                newCheck.AddRange(check);
+                checkItems.AddRange(stepCheckItems);
 
 
 
@@ -124,11 +124,11 @@ namespace AlnoTo.core
                 }
             }
 
-            checkResult = newCheck.ToArray();
+            checkResult = checkItems.ToArray();
 
             // The configuration message, then the step messages, then the material message.
-            msg = selConfigMsg + msg + setMetrilMsg;
-            if (!data_result)
+            msg = selConfigMsg + msg + materialMsg;
+            if (!configSelected)
             {
                 return false;
             }
@@ -147,7 +147,7 @@ namespace AlnoTo.core
         {
 
             List<string> showList = new List<string>();
-            string driveType = "";
+            string keyConfigValue = "";
             for (int i =0; i< inputParams.Length; i++)
             {
                 JsonObject step = inputParams[i]["step"];
@@ -155,7 +155,7 @@ namespace AlnoTo.core
                 {
                     if (step[m]["driveType"].Text() == "keyConfig")
                     {
-                        driveType = step[m]["value"].Text();
+                        keyConfigValue = step[m]["value"].Text();
                     }
 
                     if (step[m]["driveType"].Text() == "config")
@@ -169,12 +169,12 @@ namespace AlnoTo.core
             // they always come last in the name.
             for(int i = 0; i < inputParams.Length; i++)
             {
-                JsonObject step_2 = inputParams[i]["step"];
-                for (int m = 0; m < step_2.Length; m++)
+                JsonObject step = inputParams[i]["step"];
+                for (int m = 0; m < step.Length; m++)
                 {
-                    if (step_2[m]["is_config"].Number() == 1 && step_2[m]["driveType"].Text() != "keyConfig" && step_2[m]["driveType"].Text() != "config")
+                    if (step[m]["is_config"].Number() == 1 && step[m]["driveType"].Text() != "keyConfig" && step[m]["driveType"].Text() != "config")
                     {
-                        showList.Add(step_2[m]["value"].Text());
+                        showList.Add(step[m]["value"].Text());
                     }
                 }
             }
@@ -196,7 +196,7 @@ namespace AlnoTo.core
 
             modelDoc.ShowConfiguration2(showConfigName);
 
-            if(driveType == "")
+            if(keyConfigValue == "")
             {
                 if (showList.Count > 0)
                 {
@@ -206,7 +206,7 @@ namespace AlnoTo.core
             else
             {
                 string strView = string.Join("-", showList.ToArray());
-                showConfigName = showList.Count > 0 ? driveType + "-" + strView : driveType;
+                showConfigName = showList.Count > 0 ? keyConfigValue + "-" + strView : keyConfigValue;
             }
 
             msg = "";
