@@ -23,8 +23,8 @@ namespace Auto3dBuilderServer.core.function
                     swfeature = (Feature)objs[i];
 
                     Feature swParentfeature = (Feature)swfeature.GetOwnerFeature();
-                    string parentType = (string)swfeature.GetTypeName();
-                    string parentType2 = (string)swfeature.GetTypeName2();
+                    string parentType = swfeature.GetTypeName();
+                    string parentType2 = swfeature.GetTypeName2();
 
                     // Sub-features are matched through their owner's name, not their own.
                     if (swParentfeature != null)

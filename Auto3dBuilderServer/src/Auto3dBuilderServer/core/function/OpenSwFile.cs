@@ -1,4 +1,5 @@
 using SolidWorks.Interop.sldworks;
+using SolidWorks.Interop.swconst;
 
 namespace Auto3dBuilderServer.core.function
 {
@@ -9,12 +10,12 @@ namespace Auto3dBuilderServer.core.function
             int openErrors = 0;
             int openWarnings = 0;
             //打开模型
-            ModelDoc2 swModel = swApp.OpenDoc6(filePath, 1, 1, null, ref openErrors, ref openWarnings);
+            ModelDoc2 swModel = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocPART, (int)swOpenDocOptions_e.swOpenDocOptions_Silent, null, ref openErrors, ref openWarnings);
             if (swModel == null)
             {
-                // On failure retries as type 2 with no options; the error codes from the first
+                // On failure retries as an assembly with no options; the error codes from the first
                 // attempt are overwritten.
-                return swApp.OpenDoc6(filePath, 2, 0, null, ref openErrors, ref openWarnings);
+                return swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocASSEMBLY, 0, null, ref openErrors, ref openWarnings);
             }
             else
             {

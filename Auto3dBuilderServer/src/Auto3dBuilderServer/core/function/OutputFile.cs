@@ -39,7 +39,7 @@ namespace Auto3dBuilderServer.core.function
                 var cbLength = Math.Round((bounding[0] + bounding[2]) * 2, 3);
                 var cbWideth = Math.Round((bounding[1] + bounding[2]) * 2, 3);
                 /* 生成2D投影视图 */
-                swApp.NewDocument(FilePath, 12, cbLength, cbWideth);
+                swApp.NewDocument(FilePath, (int)swDwgPaperSizes_e.swDwgPapersUserDefined, cbLength, cbWideth);
                 ModelDoc2 drawModelDoc = swApp.ActiveDoc;
                 var drawDoc = (DrawingDoc)drawModelDoc;
                 // The sheet name must match the name used in CloseDoc below, or the drawing stays

@@ -100,10 +100,10 @@ namespace Auto3dBuilderServer.core.function
             int docType = 0;
             int status = 0;
             // Tries the file as a part, then as an assembly. Returns null if both opens fail.
-            ModelDoc2 partModelDoc = (ModelDoc2)swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocPART, 0, null, ref docType, ref status);
+            ModelDoc2 partModelDoc = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocPART, 0, null, ref docType, ref status);
             if (partModelDoc == null)
             {
-                partModelDoc = (ModelDoc2)swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocASSEMBLY, 0, null, ref docType, ref status);
+                partModelDoc = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocASSEMBLY, 0, null, ref docType, ref status);
             }
             return partModelDoc;
         }
