@@ -14,7 +14,7 @@ namespace Auto3dBuilderServer.tools
         /// </summary>
         static public bool download(String url, string localfile)
         {
-            bool flag = false;
+            bool downloaded = false;
             long startPos = 0;
             //文件流 
             FileStream fs;
@@ -35,14 +35,14 @@ namespace Auto3dBuilderServer.tools
             try
             {
                 //打开远程连接，远程文件 
-                HttpWebRequest hwr = (HttpWebRequest)WebRequest.Create(url);
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 //设置从什么位置开始下载 
                 if (startPos > 0)
                 {
-                    hwr.AddRange((int)startPos);
+                    request.AddRange((int)startPos);
                 }
                 //获取远程文件的Response对象
-                myStream = hwr.GetResponse().GetResponseStream();
+                myStream = request.GetResponse().GetResponseStream();
                 //创建一个byte读取流
                 byte[] btContent = new byte[512];
                 //读流   读取网络数据流放到btcontent数据流中
@@ -58,7 +58,7 @@ namespace Auto3dBuilderServer.tools
                 fs.Close();
                 //关闭网络远程连接流 
                 myStream.Close();
-                flag = true;
+                downloaded = true;
             }
             catch (Exception)
             {
@@ -67,9 +67,9 @@ namespace Auto3dBuilderServer.tools
                 myStream?.Close();
                 fs.Close();
                 File.Delete(localfile);
-                flag = false;
+                downloaded = false;
             }
-            return flag;
+            return downloaded;
         }
 
     }

@@ -22,11 +22,11 @@ namespace Auto3dBuilderServer.core.function
         public void RemoveThread(ModelDoc2 swModel)
         {
             // Tries names with suffixes 1 to 19 only; a thread numbered 20 or more stays visible.
-            for (int lll = 1; lll < 20; lll++)
+            for (int threadNumber = 1; threadNumber < 20; threadNumber++)
             {
                 // The false argument replaces the selection, so each hide acts only on the thread
                 // just selected; a missing name leaves nothing selected.
-                swModel.Extension.SelectByID2("装饰螺纹线" + lll, "CTHREAD", 0d, 0d, 0d, false, 0, null, 0);
+                swModel.Extension.SelectByID2("装饰螺纹线" + threadNumber, "CTHREAD", 0d, 0d, 0d, false, 0, null, 0);
                 swModel.HideCosmeticThread();
             }
 
@@ -61,7 +61,7 @@ namespace Auto3dBuilderServer.core.function
                 if (swModelDoc != null)
                 {
                     double[] materialPropertyValues;
-                    var ebb = swModelDoc.GetPathName();
+                    var pathName = swModelDoc.GetPathName();
                     string cName = swComp.ReferencedConfiguration;
                     string cPath = swComp.ComponentReference;
                     materialPropertyValues = (double[])swModelDoc.MaterialPropertyValues;

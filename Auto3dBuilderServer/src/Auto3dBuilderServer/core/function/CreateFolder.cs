@@ -49,14 +49,14 @@ namespace Auto3dBuilderServer.core.function
                     // Exact string compare, so the today value must use the same unpadded format.
                     if(name!= today)
                     {
-                        DirectoryInfo directoryInfo2 = new DirectoryInfo(path + @"\" + name);
+                        DirectoryInfo subDirectoryInfo = new DirectoryInfo(path + @"\" + name);
                         try
                         {
-                            directoryInfo2.Delete(true);
+                            subDirectoryInfo.Delete(true);
                         }
                         catch (Exception ex)
                         {
-                            LogHelper.WriteLog(typeof(CreateFolder).Name, "删除文件失败：" + directoryInfo2.FullName, ex, LogType.Error);
+                            LogHelper.WriteLog(typeof(CreateFolder).Name, "删除文件失败：" + subDirectoryInfo.FullName, ex, LogType.Error);
                         }
                     }         
                 }
@@ -95,8 +95,8 @@ namespace Auto3dBuilderServer.core.function
             try
             {
                 //删除本身目录  不是文件名
-                bool flss = Directory.Exists(path);
-                if (flss)
+                bool exists = Directory.Exists(path);
+                if (exists)
                 {
                     DirectoryInfo directoryInfo = new DirectoryInfo(path);
                     directoryInfo.Delete(true);
@@ -117,8 +117,8 @@ namespace Auto3dBuilderServer.core.function
             {
                 DirectoryDelete(filePath);
             });
-            var boolDleted = task.Wait(timeoutMilliseconds);
-            if (!boolDleted)
+            var deleted = task.Wait(timeoutMilliseconds);
+            if (!deleted)
             {
                 LogHelper.WriteLog(GetType().Name, "删除文件失败：" + filePath, null, LogType.Error);
             }

@@ -8,8 +8,8 @@ namespace Auto3dBuilderServer.core.function
         // 检测程序内存
         public long CurrentMemory(int processId)
         {
-            Process p = Process.GetProcessById(processId);
-            long totalBytesOfMemoryUsed = p.PrivateMemorySize64;
+            Process process = Process.GetProcessById(processId);
+            long totalBytesOfMemoryUsed = process.PrivateMemorySize64;
             return totalBytesOfMemoryUsed;
 
         }

@@ -44,21 +44,21 @@ namespace Auto3dBuilderServer.core.function
 
             for (int i = 0; i < count; i++)
             {
-                var name = equationMgr.Equation[i];
+                var equationText = equationMgr.Equation[i];
                 // Only entries whose indexed flag on the equation manager is false are read; the
                 // others are left out of every list.
                 if (!equationMgr[i])
                 {
                     // Only a dimension has '@' in the name on the left; a variable or rule may
                     // name a dimension on the right.
-                    if (name.Split('=')[0].Contains("@") && !name.Contains("装饰螺纹线"))
+                    if (equationText.Split('=')[0].Contains("@") && !equationText.Contains("装饰螺纹线"))
                     {
                         Json equationJson = new Json();
-                        var split = name.Split('=');
+                        var split = equationText.Split('=');
                         // Takes the text after the first '=' and drops anything from the first
                         // apostrophe onward, so "\"D1@Sketch1\" = 10 'note" gives " 10 " before
                         // spaces are removed.
-                        var equation = name.Replace(split[0] + "=", "").Split('\'')[0];
+                        var equation = equationText.Replace(split[0] + "=", "").Split('\'')[0];
                         var equationName = split[0].Replace("\"", "").Replace(" ", "");
                         equationJson.addProperty("name", equationName);
                         equationJson.addProperty("numerical",
@@ -74,11 +74,11 @@ namespace Auto3dBuilderServer.core.function
                     {
                         // "unsuppressed" contains "suppressed", so the first test already matches
                         // both kinds of rule.
-                        if (name.Contains("suppressed") || name.Contains("unsuppressed"))
+                        if (equationText.Contains("suppressed") || equationText.Contains("unsuppressed"))
                         {
                             Json featureJson = new Json();
-                            var split = name.Split('=');
-                            var equation = name.Replace(split[0] + "=", "").Split('\'')[0];
+                            var split = equationText.Split('=');
+                            var equation = equationText.Replace(split[0] + "=", "").Split('\'')[0];
                             featureJson.addProperty("name", split[0].Replace("\"", "").Replace(" ", ""));
                             featureJson.addProperty("numerical", equation.Replace(" ", "")
                                 .Replace("=<", "<=").Replace("=>", ">="));
@@ -105,16 +105,16 @@ namespace Auto3dBuilderServer.core.function
             List<Json> equationList = new List<Json>();
             for (int i = 0; i < count; i++)
             {
-                var name = equationMgr.Equation[i];
+                var equationText = equationMgr.Equation[i];
                 if (!equationMgr[i])
                 {
                     // Names without '@' on the left that are not suppression rules are treated as
                     // free variables, which are the same in every configuration.
-                    if (!name.Split('=')[0].Contains("@") && !name.Contains("suppressed") && !name.Contains("unsuppressed"))
+                    if (!equationText.Split('=')[0].Contains("@") && !equationText.Contains("suppressed") && !equationText.Contains("unsuppressed"))
                     {
                         Json equationJson = new Json();
-                        var split = name.Split('=');
-                        var equation = name.Replace(split[0] + "=", "").Split('\'')[0];
+                        var split = equationText.Split('=');
+                        var equation = equationText.Replace(split[0] + "=", "").Split('\'')[0];
                         equationJson.addProperty("name", split[0].Replace("\"", "").Replace(" ", ""));
                         equationJson.addProperty("numerical",
                             equation.Replace(" ", "").Replace("=<", "<=").Replace("=>", ">="));
@@ -135,7 +135,7 @@ namespace Auto3dBuilderServer.core.function
         /// <returns></returns>
         public List<Json> SldprtEquations(ModelDoc2 swDoc)
         {
-            var name = swDoc.IGetActiveConfiguration().Name;
+            var activeConfigurationName = swDoc.IGetActiveConfiguration().Name;
             string configurationName;
             string subConfigurationName;
             List<Json> list = new List<Json>();
@@ -166,7 +166,7 @@ namespace Auto3dBuilderServer.core.function
             changeColour.RemoveThread(swDoc);
             changeColour.SetColor(swDoc);
             // The configuration that was active on entry is shown again.
-            swDoc.ShowConfiguration2(name);
+            swDoc.ShowConfiguration2(activeConfigurationName);
 
 
             return list;
@@ -181,8 +181,8 @@ namespace Auto3dBuilderServer.core.function
         public List<Json> SldasmEquations(ModelDoc2 swDoc, string files)
         {
             //模型当前配置
-            var name = swDoc.IGetActiveConfiguration().Name;
-            List<Json> i = new List<Json>();
+            var activeConfigurationName = swDoc.IGetActiveConfiguration().Name;
+            List<Json> interfaceList = new List<Json>();
             ModelDoc2 swDocMaster = swDoc;
 
             var configurationNames = swDoc.GetConfigurationNames();
@@ -226,14 +226,14 @@ namespace Auto3dBuilderServer.core.function
             }
 
 
-            for (int i1 = 0; i1 < childList.Count; i1++)
+            for (int i = 0; i < childList.Count; i++)
             {
                 Json jsonModel = new Json();
                 List<Json> jsonConfigurationList = new List<Json>();
                 Json jsonInterface = new Json();
 
                 //隔板名称
-                string subKey = childList[i1];
+                string subKey = childList[i];
 
                 //隔板路径
                 string subKeyPath =
@@ -300,14 +300,14 @@ namespace Auto3dBuilderServer.core.function
                 jsonInterface.addProperty("interface", nameArray[0]);
                 jsonInterface.addProperty("driveType", "subModel");
                 jsonInterface.addProperty("params", jsonModel);
-                i.Add(jsonInterface);
+                interfaceList.Add(jsonInterface);
             }
 
             //删除方程式参数
             deletSldasmEquation(swDocMaster, childList, fileName, configurationCount, configurationNames, swDocMaster, nameNumber);
             //显示默认配置
-            swDocMaster.ShowConfiguration2(name);
-            return i;
+            swDocMaster.ShowConfiguration2(activeConfigurationName);
+            return interfaceList;
         }
 
         /// <summary>
@@ -415,11 +415,11 @@ namespace Auto3dBuilderServer.core.function
         public void deletSldprtEquation(ModelDoc2 swDoc)
         {
             string configurationName;
-            var o = swDoc.GetConfigurationNames();
-            int k = swDoc.GetConfigurationCount();
-            for (int l = 0; l < k; l++)
+            var configurationNames = swDoc.GetConfigurationNames();
+            int configurationCount = swDoc.GetConfigurationCount();
+            for (int l = 0; l < configurationCount; l++)
             {
-                configurationName = o[l];
+                configurationName = configurationNames[l];
                 swDoc.ShowConfiguration2(configurationName);
                 EquationMgr equationMgr = swDoc.GetEquationMgr();
                 var count = equationMgr.GetCount();

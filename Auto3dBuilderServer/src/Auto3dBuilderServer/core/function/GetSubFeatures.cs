@@ -11,7 +11,7 @@ namespace Auto3dBuilderServer.core.function
         public bool getSubFeatures(ModelDoc2 swModel,string interfaceName)
         {
             FeatureStatistics featStat = (FeatureStatistics)swModel.FeatureManager.FeatureStatistics;
-            object[] objs = (object[])featStat.Features;
+            object[] features = (object[])featStat.Features;
             string[] names = (string[])featStat.FeatureNames;
             Feature swfeature;
 
@@ -20,11 +20,11 @@ namespace Auto3dBuilderServer.core.function
                 // Assumes Features and FeatureNames have the same order and length.
                 for (int i = 0; i <= names.GetUpperBound(0); i++)
                 {
-                    swfeature = (Feature)objs[i];
+                    swfeature = (Feature)features[i];
 
                     Feature swParentfeature = (Feature)swfeature.GetOwnerFeature();
-                    string parentType = swfeature.GetTypeName();
-                    string parentType2 = swfeature.GetTypeName2();
+                    string typeName = swfeature.GetTypeName();
+                    string typeName2 = swfeature.GetTypeName2();
 
                     // Sub-features are matched through their owner's name, not their own.
                     if (swParentfeature != null)

@@ -29,28 +29,28 @@ namespace Auto3dBuilderServer.core.function
             // thrown. An empty string means success.
             try
             {
-                string MISSION_ID = missionData["requestId"].Text();
-                string FilePath = config.DrawingPath;
+                string missionId = missionData["requestId"].Text();
+                string drawingPath = config.DrawingPath;
                 GetBounding gb = new GetBounding();
                 var bounding = gb.getBounding(swDoc, sld, missionData);
                 // Sheet size is twice the sum of two bounding extents, rounded to 3 places. For
                 // example, with bounding values 0.1, 0.05 and 0.02, the length is (0.1+0.02)*2 =
                 // 0.24 and the width is (0.05+0.02)*2 = 0.14.
                 var cbLength = Math.Round((bounding[0] + bounding[2]) * 2, 3);
-                var cbWideth = Math.Round((bounding[1] + bounding[2]) * 2, 3);
+                var cbWidth = Math.Round((bounding[1] + bounding[2]) * 2, 3);
                 /* 生成2D投影视图 */
-                swApp.NewDocument(FilePath, (int)swDwgPaperSizes_e.swDwgPapersUserDefined, cbLength, cbWideth);
+                swApp.NewDocument(drawingPath, (int)swDwgPaperSizes_e.swDwgPapersUserDefined, cbLength, cbWidth);
                 ModelDoc2 drawModelDoc = swApp.ActiveDoc;
                 var drawDoc = (DrawingDoc)drawModelDoc;
                 // The sheet name must match the name used in CloseDoc below, or the drawing stays
                 // open.
                 drawModelDoc.Extension.SelectByID2("图纸1", "SHEET", 0, 0, 0, false, 0, null, 0);
-                drawDoc.SetupSheet5("图纸1", (int)swDwgPaperSizes_e.swDwgPapersUserDefined, 13, 1, 1, false, "*.drt", cbLength, cbWideth, "默认", false);
+                drawDoc.SetupSheet5("图纸1", (int)swDwgPaperSizes_e.swDwgPapersUserDefined, 13, 1, 1, false, "*.drt", cbLength, cbWidth, "默认", false);
                 drawDoc.Create1stAngleViews(files);
                 drawModelDoc.SaveAs3(targetFileName, 0, 0);
                 // The window title is built from the request id plus the sheet name, so it depends
                 // on the new document taking that title.
-                swApp.CloseDoc(MISSION_ID + " - 图纸1");
+                swApp.CloseDoc(missionId + " - 图纸1");
                 return "";
             }
             catch (Exception)
@@ -71,8 +71,8 @@ namespace Auto3dBuilderServer.core.function
             swDoc.SaveAs3(stepFileName, 0, 0);
 
             //创建GLB文件
-            StepToGlb STG = new StepToGlb();
-            STG.stepToGlb(stepFileName, targetFileName, config);
+            StepToGlb stepToGlb = new StepToGlb();
+            stepToGlb.stepToGlb(stepFileName, targetFileName, config);
 
             //GLB未生成时创建STL文件
             if (!System.IO.File.Exists(targetFileName))
@@ -93,8 +93,8 @@ namespace Auto3dBuilderServer.core.function
             //创建STP文件
             swDoc.SaveAs3(targetFileName, 0, 0);
             //删除STP文件的SW信息
-            ReplaceSW RSw = new ReplaceSW();
-            if (!RSw.removeSW(targetFileName))
+            ReplaceSW replaceSW = new ReplaceSW();
+            if (!replaceSW.removeSW(targetFileName))
             {
                 return "建模异常(errCode:40005)";
             }
@@ -109,8 +109,8 @@ namespace Auto3dBuilderServer.core.function
             //创建文件
             swDoc.SaveAs3(targetFileName, 0, 0);
             //删除文件的SW信息
-            ReplaceSW RSw = new ReplaceSW();
-            if (!RSw.removeSW(targetFileName))
+            ReplaceSW replaceSW = new ReplaceSW();
+            if (!replaceSW.removeSW(targetFileName))
             {
                 return "建模异常(errCode:40006)";
             }

@@ -13,10 +13,10 @@ namespace Auto3dBuilderServer.core.function
         /// <summary>
         /// 设置材质
         /// </summary>
-        public bool setMetrial(JsonObject inputParams, out string msg, out string showMetrtialName, string matLibPath, string confName, ModelDoc2 modelDoc)
+        public bool setMetrial(JsonObject inputParams, out string msg, out string showMaterialName, string matLibPath, string confName, ModelDoc2 modelDoc)
         {
             msg = "";
-            showMetrtialName = "";
+            showMaterialName = "";
             List<string> matList = new List<string>();
             for (int i = 0; i < inputParams.Length; i++)
             {
@@ -31,7 +31,7 @@ namespace Auto3dBuilderServer.core.function
             }
             if (matList.Count > 0)
             {
-                showMetrtialName = string.Join("-", matList.ToArray());
+                showMaterialName = string.Join("-", matList.ToArray());
             }
             else
             {
@@ -45,15 +45,15 @@ namespace Auto3dBuilderServer.core.function
             {
                 PartDoc partModelDoc = (PartDoc)modelDoc;
                 // Exact, case-sensitive match against the library's material names.
-                if (!Sldmat(matLibPath).Contains(showMetrtialName))
+                if (!Sldmat(matLibPath).Contains(showMaterialName))
                 {
-                    msg = showMetrtialName + "材质不存在.";
+                    msg = showMaterialName + "材质不存在.";
                     return false;
                 }
                 else
                 {
                     // Applies only to the configuration named by confName.
-                    partModelDoc.SetMaterialPropertyName2(confName, matLibPath, showMetrtialName);
+                    partModelDoc.SetMaterialPropertyName2(confName, matLibPath, showMaterialName);
                     return true;
                 }
             }
@@ -68,13 +68,13 @@ namespace Auto3dBuilderServer.core.function
             // Disables external entity resolution while loading the library file.
             doc.XmlResolver = null;
             doc.Load(matLibPath);
-            XmlNodeList subNodesEs2 = doc.LastChild.SelectNodes("classification");
-            foreach (XmlNode item in subNodesEs2)
+            XmlNodeList classifications = doc.LastChild.SelectNodes("classification");
+            foreach (XmlNode item in classifications)
             {
-                XmlNodeList newarray15 = item.SelectNodes("material");
-                foreach (XmlNode item2 in newarray15)
+                XmlNodeList materials = item.SelectNodes("material");
+                foreach (XmlNode material in materials)
                 {
-                    string name = item2.Attributes["name"].Value;
+                    string name = material.Attributes["name"].Value;
                     list.Add(name);
                 }
             }

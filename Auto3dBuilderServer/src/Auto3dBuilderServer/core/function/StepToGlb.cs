@@ -14,18 +14,18 @@ namespace Auto3dBuilderServer.core.function
         /// </summary>
         public void stepToGlb(string inputPath, string outputPath, CADBuilderConfig config)
         {
-            Process exep = new Process();
+            Process converter = new Process();
             // A null occ folder makes the executable resolve relative to the current directory.
-            exep.StartInfo.FileName = Path.Combine(config.occ ?? "", "OCC_Data_Exchange.exe");
-            exep.StartInfo.Arguments = String.Format("\"{0}\" \"{1}\" 20", inputPath, outputPath);
-            exep.StartInfo.UseShellExecute = false;//关闭Shell的使用
-            exep.StartInfo.RedirectStandardOutput = true;//重定向标准输出
-            exep.StartInfo.RedirectStandardError = true;//重定向错误输出
-            exep.StartInfo.CreateNoWindow = true;
-            exep.StartInfo.WorkingDirectory = config.occ;
+            converter.StartInfo.FileName = Path.Combine(config.occ ?? "", "OCC_Data_Exchange.exe");
+            converter.StartInfo.Arguments = String.Format("\"{0}\" \"{1}\" 20", inputPath, outputPath);
+            converter.StartInfo.UseShellExecute = false;//关闭Shell的使用
+            converter.StartInfo.RedirectStandardOutput = true;//重定向标准输出
+            converter.StartInfo.RedirectStandardError = true;//重定向错误输出
+            converter.StartInfo.CreateNoWindow = true;
+            converter.StartInfo.WorkingDirectory = config.occ;
             try
             {
-                exep.Start();
+                converter.Start();
             }
             catch (Exception)
             {
@@ -33,19 +33,19 @@ namespace Auto3dBuilderServer.core.function
             }
             // The redirected output is read as it comes, so a converter printing much does not
             // block on a full pipe.
-            exep.BeginOutputReadLine();
-            exep.BeginErrorReadLine();
-            if (!exep.WaitForExit(10000))
+            converter.BeginOutputReadLine();
+            converter.BeginErrorReadLine();
+            if (!converter.WaitForExit(10000))
             {
                 try
                 {
-                    exep.Kill();
+                    converter.Kill();
                 }
                 catch (Exception)
                 {
                 }
             }
-            exep.Dispose();
+            converter.Dispose();
         }
     }
 }

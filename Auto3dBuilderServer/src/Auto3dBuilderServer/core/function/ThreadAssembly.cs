@@ -44,8 +44,8 @@ namespace Auto3dBuilderServer.core.function
             // interfaceName + "^" + fileName + ".sldprt".
             string subFiles = config.preSubModelPath + "swx" + processId + "\\VC~~\\" + fileName + "\\" + interfaceName + "^" + fileName + ".sldprt";
             ModelDoc2 subModelDoc = swApp.ActivateDoc(files);
-            ExtractEquation ee = new ExtractEquation(swApp, new CADBuilderConfig(), processId, modelDoc);
-            string vcConfName = ee.subConfigName(interfaceName);
+            ExtractEquation extractEquation = new ExtractEquation(swApp, new CADBuilderConfig(), processId, modelDoc);
+            string vcConfName = extractEquation.subConfigName(interfaceName);
             if (config.SWedition == "2020")
             {
                 // On the 2020 edition, reuses an already-open document and opens it only when
@@ -74,8 +74,8 @@ namespace Auto3dBuilderServer.core.function
             {
             }
             JsonObject inputParams = missionData["params"];
-            SwParamsDriver spd = new SwParamsDriver(missionType, modelingType, subModelDoc, swApp, config);
-            spd.start(inputParams, out string materialStr, out Json[] BBoxCalculationParam, processId, vcConfName, files);
+            SwParamsDriver paramsDriver = new SwParamsDriver(missionType, modelingType, subModelDoc, swApp, config);
+            paramsDriver.start(inputParams, out string materialStr, out Json[] BBoxCalculationParam, processId, vcConfName, files);
             // The 2020 edition closes by full path first. Closing by file name alone follows for
             // every edition, and its errors are ignored.
             if (config.SWedition == "2020")
@@ -97,15 +97,15 @@ namespace Auto3dBuilderServer.core.function
         private ModelDoc2 openSwFile(string filePath)
         {
             //打开文件
-            int docType = 0;
-            int status = 0;
+            int openErrors = 0;
+            int openWarnings = 0;
             // Tries the file as a part, then as an assembly. Returns null if both opens fail.
-            ModelDoc2 partModelDoc = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocPART, 0, null, ref docType, ref status);
-            if (partModelDoc == null)
+            ModelDoc2 swModel = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocPART, 0, null, ref openErrors, ref openWarnings);
+            if (swModel == null)
             {
-                partModelDoc = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocASSEMBLY, 0, null, ref docType, ref status);
+                swModel = swApp.OpenDoc6(filePath, (int)swDocumentTypes_e.swDocASSEMBLY, 0, null, ref openErrors, ref openWarnings);
             }
-            return partModelDoc;
+            return swModel;
         }
     }
 }
