@@ -90,9 +90,8 @@ namespace Auto3dBuilderServer.core.function
             }
         }
 
-        public void ChangeColor(SldWorks SWApp)
+        public void ChangeColor(SldWorks swApp)
         {
-            SldWorks swApp = SWApp;
             if (swApp != null)
             {
                 ModelDoc2 swModel;

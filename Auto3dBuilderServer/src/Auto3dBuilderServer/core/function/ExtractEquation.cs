@@ -237,7 +237,7 @@ namespace Auto3dBuilderServer.core.function
 
                 //隔板路径
                 string subKeyPath =
-                    config.preSubModelPath + "swx" + this.processId + "\\VC~~\\" + fileName + "\\" + subKey + ".sldprt";
+                    config.preSubModelPath + "swx" + processId + "\\VC~~\\" + fileName + "\\" + subKey + ".sldprt";
 
                 //取装配体名称第一个：作为接口
                 var nameArray = subKey.Split('^');
@@ -361,7 +361,7 @@ namespace Auto3dBuilderServer.core.function
                 string subKey = childList[i];
                 //子类路径
                 string subKeyPath =
-                    config.preSubModelPath + "swx" + this.processId + "\\VC~~\\" + fileName + "\\" + subKey + ".sldprt";
+                    config.preSubModelPath + "swx" + processId + "\\VC~~\\" + fileName + "\\" + subKey + ".sldprt";
                 for (int j = 0; j < configurationCount; j++)
                 {
                     //获取子类名称

@@ -50,7 +50,7 @@ namespace Auto3dBuilderServer.core.function
             {
                 // On the 2020 edition, reuses an already-open document and opens it only when
                 // activation returns null. Other editions always open from disk.
-                ModelDoc2 activated = swApp.ActivateDoc(subFiles);
+                swApp.ActivateDoc(subFiles);
                 subModelDoc = swApp.ActivateDoc(subFiles);
                 if (subModelDoc == null)
                 {
