@@ -37,7 +37,7 @@ namespace Auto3dBuilderServer.core.function
         /// today's folder is kept. A folder that cannot be deleted is logged and the rest are still
         /// deleted.
         /// </summary>
-        public static void DirectoryDelete2(string path, string today)
+        public static void DirectoryDeleteExcept(string path, string today)
         {
             try
             {
@@ -90,7 +90,7 @@ namespace Auto3dBuilderServer.core.function
             }
         }
 
-        public static void DirectoryDelete3(string path)
+        public static void DirectoryDeleteSelf(string path)
         {
             try
             {
