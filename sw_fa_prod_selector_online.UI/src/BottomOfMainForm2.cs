@@ -125,7 +125,6 @@ namespace sw_fa_prod_selector_online.UI.Forms
         {
             // The root entry gets Sort 0. When AfterSelect runs for this level-0 node it starts a
             // new trail list, so this entry is replaced by one holding the same id and name.
-            TreeNode treeNode = menuTree.Nodes[0];
             var goNavigationBar = new NavigationBarModel
             {
                 Id = menuTree.Nodes[0].Tag.ToString(),
@@ -157,10 +156,10 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     }
                     if (((TreeNode)item).Nodes.Count > 0)
                     {
-                        var tempNode = GetNode(tag, ((TreeNode)item).Nodes);
-                        if (tempNode != null)
+                        var found = GetNode(tag, ((TreeNode)item).Nodes);
+                        if (found != null)
                         {
-                            return tempNode;
+                            return found;
                         }
                     }
                 }
@@ -195,11 +194,11 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     }
                     if (((TreeNode)item).Nodes.Count > 0)
                     {
-                        TreeNode temp = null;
-                        GetNode1(tag, ((TreeNode)item).Nodes, out temp);
-                        if (temp != null)
+                        TreeNode found = null;
+                        GetNode1(tag, ((TreeNode)item).Nodes, out found);
+                        if (found != null)
                         {
-                            node = temp;
+                            node = found;
                             break;
                         }
                     }
@@ -265,10 +264,10 @@ namespace sw_fa_prod_selector_online.UI.Forms
         {
             // Roots are the categories whose pid is "0", and children are attached recursively by
             // pid. A category whose pid chain never reaches "0" does not appear in the tree.
-            var parentSes = categoris.Where(x => x.pid == "0");
-            if (parentSes.Count() > 0)
+            var roots = categoris.Where(x => x.pid == "0");
+            if (roots.Count() > 0)
             {
-                foreach (var item in parentSes)
+                foreach (var item in roots)
                 {
                     if (item != null)
                     {
@@ -283,13 +282,13 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 }
             }
         }
-        void createChildTree(TreeNode parentNode, List<CategoryRes> ses, string pid)
+        void createChildTree(TreeNode parentNode, List<CategoryRes> categories, string pid)
         {
-            var resList = ses.Where(x => x.pid == pid);
-            foreach (var item in resList)
+            var children = categories.Where(x => x.pid == pid);
+            foreach (var item in children)
             {
                 var node = new TreeNode(item.name) { Tag = item.id };
-                createChildTree(node, ses, item.id);
+                createChildTree(node, categories, item.id);
 
                 parentNode.Nodes.Add(node);
             }
@@ -312,8 +311,8 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 GlobalNavigationBar.NavigationBars = new List<NavigationBarModel>();
             }
             GlobalNavigationBar.NavigationBars.RemoveAll(x => x.Sort > e.Node.Level);
-            var nodes = GlobalNavigationBar.NavigationBars.FirstOrDefault(x => x.Sort == e.Node.Level);
-            if (nodes == null)
+            var levelBar = GlobalNavigationBar.NavigationBars.FirstOrDefault(x => x.Sort == e.Node.Level);
+            if (levelBar == null)
             {
                 var goNavigationBar = new NavigationBarModel
                 {
@@ -327,22 +326,22 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             else
             {
-                nodes.Id = e.Node.Tag.ToString();
-                nodes.Name = e.Node.Text;
+                levelBar.Id = e.Node.Tag.ToString();
+                levelBar.Name = e.Node.Text;
             }
             // Only the selected node and its siblings are collapsed and restyled, which gives
             // accordion behaviour at each level; other branches keep their current colours.
-            TreeNodeCollection cNodes = null;
+            TreeNodeCollection siblings = null;
             if (e.Node.Parent == null)
             {
-                cNodes = ((TreeView)sender).Nodes;
+                siblings = ((TreeView)sender).Nodes;
             }
             else
             {
-                cNodes = e.Node.Parent.Nodes;
+                siblings = e.Node.Parent.Nodes;
             }
-            QueryByCategoryIdRes model;
-            foreach (TreeNode item in cNodes)
+            QueryByCategoryIdRes queryByCategoryIdRes;
+            foreach (TreeNode item in siblings)
             {
                 if (item != e.Node)
                 {
@@ -364,28 +363,28 @@ namespace sw_fa_prod_selector_online.UI.Forms
             ClearRightPanel();
             // The loader is hosted as a non-top-level child that fills rightPanel while the
             // request is pending.
-            var ldf = new LoaderForm
+            var loaderForm = new LoaderForm
             {
                 TopLevel = false,
                 Dock = DockStyle.Fill
             };
 
-            rightPanel.Controls.Add(ldf);
-            ldf.Show();
-            model = await QueryByCategoryIdAsync(Cache.MerchantId, "", e.Node.Tag.ToString(), 1, 1000);
-            ldf.Hide();
-            ldf.Dispose();
+            rightPanel.Controls.Add(loaderForm);
+            loaderForm.Show();
+            queryByCategoryIdRes = await QueryByCategoryIdAsync(Cache.MerchantId, "", e.Node.Tag.ToString(), 1, 1000);
+            loaderForm.Hide();
+            loaderForm.Dispose();
             // The catalogue was left (and disposed) while the query ran: nothing is left to lay out.
             if (IsDisposed) return;
             ClearRightPanel();
             // LayOut goes through the form's Invoke, so it runs on the UI thread whichever thread
             // resumes after the await.
-            LayOutAction(this.Invoke, model);
+            LayOutAction(this.Invoke, queryByCategoryIdRes);
         }
 
-        private void LayOutAction(Func<Delegate, object> _action, QueryByCategoryIdRes infos)
+        private void LayOutAction(Func<Delegate, object> invoke, QueryByCategoryIdRes queryByCategoryIdRes)
         {
-            _action.Invoke(new Action(() => { LayOut(infos); }));
+            invoke.Invoke(new Action(() => { LayOut(queryByCategoryIdRes); }));
         }
 
         /// <summary>
@@ -680,15 +679,15 @@ namespace sw_fa_prod_selector_online.UI.Forms
                         Size = new Size(120, 125)
                     };
                     // Category pictures keep the name in Text rather than Tag, because
-                    // PictureBox_Click reads Text.
+                    // categoryPictureBox_Click reads Text.
                     var pictureP = new OnlineImgPictureBox(item.path);
                     pictureP.Name = item.id;
                     pictureP.Text = item.name;
                     pictureP.Location = new Point(10, 0);
-                    // PictureBox_Click (capital P) is the category handler that jumps within the
+                    // categoryPictureBox_Click is the category handler that jumps within the
                     // tree. It differs from pictureBox_Click, which opens a product page; swapping
                     // the two sends category ids to the product detail form.
-                    pictureP.Click += PictureBox_Click;
+                    pictureP.Click += categoryPictureBox_Click;
                     pictureP.MouseEnter += categoryPictureBox_MouseEnter;
                     pictureP.MouseLeave += categoryPictureBox_MouseLeave;
 
@@ -709,9 +708,9 @@ namespace sw_fa_prod_selector_online.UI.Forms
 
                     // Each category tile gets its own ToolTip instance rather than using the
                     // designer's picTip; it is disposed with the tile.
-                    ToolTip picTip = new ToolTip();
-                    picTip.SetToolTip(pictureP, item.name);
-                    tempPanelP.Disposed += (s, e) => picTip.Dispose();
+                    ToolTip tileTip = new ToolTip();
+                    tileTip.SetToolTip(pictureP, item.name);
+                    tempPanelP.Disposed += (s, e) => tileTip.Dispose();
 
                     tempPanelP.Controls.Add(pictureP);
                     tempPanelP.Controls.Add(textBoxP);
@@ -741,7 +740,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void PictureBox_Click(object sender, EventArgs e)
+        private void categoryPictureBox_Click(object sender, EventArgs e)
         {
             PictureBox pictureP = (PictureBox)sender;
             CategoryJump(pictureP.Name, pictureP.Text);
@@ -753,11 +752,11 @@ namespace sw_fa_prod_selector_online.UI.Forms
             // highlight has to be cleared here in case it sits in another branch.
             menuTree.SelectedNode.BackColor = Color.Empty;
             menuTree.SelectedNode.ForeColor = Color.Black;
-            TreeNode mynode = null;
-            GetNode1(categoryId, menuTree.Nodes, out mynode);
-            if (mynode != null)
+            TreeNode node = null;
+            GetNode1(categoryId, menuTree.Nodes, out node);
+            if (node != null)
             {
-                menuTree.SelectedNode = mynode;
+                menuTree.SelectedNode = node;
                 // Assigning a different SelectedNode already raises AfterSelect. This explicit
                 // call runs it again, which also covers a node that was already selected and so
                 // raises no event.
@@ -804,9 +803,9 @@ namespace sw_fa_prod_selector_online.UI.Forms
             {
                 textBox.Text = textBox.Text.Substring(0, 7) + "...";
             }
-            ToolTip productTip = new ToolTip();
-            productTip.SetToolTip(textBox, value);
-            textBox.Disposed += (s, e) => productTip.Dispose();
+            ToolTip categoryTip = new ToolTip();
+            categoryTip.SetToolTip(textBox, value);
+            textBox.Disposed += (s, e) => categoryTip.Dispose();
         }
 
         public void SetDefaultImg(bool isShow)
