@@ -13,7 +13,6 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using Task = System.Threading.Tasks.Task;
 
 namespace sw_fa_prod_selector_online.UI.Forms
 {
@@ -41,7 +40,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             bottomOfMainForm2 = this;
             // This flag is static, so it switches off the cross-thread control check for the whole
             // process, not just this form.
-            System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = false;
+            Control.CheckForIllegalCrossThreadCalls = false;
 
             try
             {
@@ -88,7 +87,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                sw_fa_prod_selector_online.Common.Extend.LogHelper.WriteLog(this.GetType().Name, ex.Message, ex, LogType.Error);
+                LogHelper.WriteLog(this.GetType().Name, ex.Message, ex, LogType.Error);
             }
         }
 
@@ -148,15 +147,15 @@ namespace sw_fa_prod_selector_online.UI.Forms
             // branches; only a null Tag (ToString throws) falls back to menuTree.TopNode.
             try
             {
-                foreach (var item in tree)
+                foreach (TreeNode item in tree)
                 {
-                    if (((TreeNode)item).Tag.ToString() == tag)
+                    if (item.Tag.ToString() == tag)
                     {
-                        return (TreeNode)item;
+                        return item;
                     }
-                    if (((TreeNode)item).Nodes.Count > 0)
+                    if (item.Nodes.Count > 0)
                     {
-                        var found = GetNode(tag, ((TreeNode)item).Nodes);
+                        var found = GetNode(tag, item.Nodes);
                         if (found != null)
                         {
                             return found;
@@ -167,7 +166,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                sw_fa_prod_selector_online.Common.Extend.LogHelper.WriteLog("BottomOfMainForm2-GetNode", ex.Message, ex, LogType.Error);
+                LogHelper.WriteLog("BottomOfMainForm2-GetNode", ex.Message, ex, LogType.Error);
                 return menuTree.TopNode;
             }
         }
@@ -180,22 +179,22 @@ namespace sw_fa_prod_selector_online.UI.Forms
             node = null;
             try
             {
-                foreach (var item in tree)
+                foreach (TreeNode item in tree)
                 {
                     if (node != null)
                     {
                         break;
                     }
 
-                    if (((TreeNode)item).Tag.ToString() == tag)
+                    if (item.Tag.ToString() == tag)
                     {
-                        node = (TreeNode)item;
+                        node = item;
                         break;
                     }
-                    if (((TreeNode)item).Nodes.Count > 0)
+                    if (item.Nodes.Count > 0)
                     {
                         TreeNode found = null;
-                        GetNode1(tag, ((TreeNode)item).Nodes, out found);
+                        GetNode1(tag, item.Nodes, out found);
                         if (found != null)
                         {
                             node = found;
@@ -206,7 +205,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                sw_fa_prod_selector_online.Common.Extend.LogHelper.WriteLog("BottomOfMainForm2-GetNode", ex.Message, ex, LogType.Error);
+                LogHelper.WriteLog("BottomOfMainForm2-GetNode", ex.Message, ex, LogType.Error);
                 node = menuTree.TopNode;
             }
         }
@@ -253,7 +252,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                sw_fa_prod_selector_online.Common.Extend.LogHelper.WriteLog(this.GetType().Name, "返回目录错误" + ex.Message, ex, LogType.Error);
+                LogHelper.WriteLog(this.GetType().Name, "返回目录错误" + ex.Message, ex, LogType.Error);
             }
         }
 
@@ -507,7 +506,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                sw_fa_prod_selector_online.Common.Extend.LogHelper.WriteLog("BottomMainForm", ex.Message, ex, LogType.Error);
+                LogHelper.WriteLog("BottomMainForm", ex.Message, ex, LogType.Error);
             }
         }
 
@@ -576,7 +575,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch(Exception ex)
             {
-                sw_fa_prod_selector_online.Common.Extend.LogHelper.WriteLog(this.GetType().Name, ex.Message, ex, LogType.Error);
+                LogHelper.WriteLog(this.GetType().Name, ex.Message, ex, LogType.Error);
             }
 
             return flowLayoutPanelP;
@@ -719,7 +718,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
             catch (Exception ex)
             {
-                sw_fa_prod_selector_online.Common.Extend.LogHelper.WriteLog(this.GetType().Name, "加载分类报错：" + ex.Message, ex, LogType.Error);
+                LogHelper.WriteLog(this.GetType().Name, "加载分类报错：" + ex.Message, ex, LogType.Error);
             }
 
             return flowLayoutPanelP;
