@@ -171,10 +171,10 @@ namespace sw_fa_prod_selector_online.UI.Forms
             }
         }
         /// <summary>
-        /// Like GetNode, this leaves node null when nothing matches. Only an exception sets it to
+        /// Like the other GetNode, this leaves node null when nothing matches. Only an exception sets it to
         /// TopNode, and that value propagates up through the recursive calls.
         /// </summary>
-        public void GetNode1(string tag, TreeNodeCollection tree, out TreeNode node)
+        public void GetNode(string tag, TreeNodeCollection tree, out TreeNode node)
         {
             node = null;
             try
@@ -194,7 +194,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     if (item.Nodes.Count > 0)
                     {
                         TreeNode found = null;
-                        GetNode1(tag, item.Nodes, out found);
+                        GetNode(tag, item.Nodes, out found);
                         if (found != null)
                         {
                             node = found;
@@ -752,7 +752,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             menuTree.SelectedNode.BackColor = Color.Empty;
             menuTree.SelectedNode.ForeColor = Color.Black;
             TreeNode node = null;
-            GetNode1(categoryId, menuTree.Nodes, out node);
+            GetNode(categoryId, menuTree.Nodes, out node);
             if (node != null)
             {
                 menuTree.SelectedNode = node;
