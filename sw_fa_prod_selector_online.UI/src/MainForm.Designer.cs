@@ -16,13 +16,13 @@ namespace sw_fa_prod_selector_online.UI.Forms
         private void InitializeComponent()
         {
             this.topPanel = new System.Windows.Forms.Panel();
-            this.setUpLib = new System.Windows.Forms.Label();
+            this.setUpLbl = new System.Windows.Forms.Label();
             this.setUpPic = new System.Windows.Forms.PictureBox();
             this.guestLbl = new System.Windows.Forms.Label();
             this.personPic = new System.Windows.Forms.PictureBox();
             this.titleLbl = new System.Windows.Forms.Label();
             this.logoPictureBox = new System.Windows.Forms.PictureBox();
-            this.bottomBackPannel = new System.Windows.Forms.Panel();
+            this.bottomBackPanel = new System.Windows.Forms.Panel();
             this.bottomPanel = new System.Windows.Forms.Panel();
             this.topPanel.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.setUpPic)).BeginInit();
@@ -33,7 +33,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
             // 
             // topPanel
             // 
-            this.topPanel.Controls.Add(this.setUpLib);
+            this.topPanel.Controls.Add(this.setUpLbl);
             this.topPanel.Controls.Add(this.setUpPic);
             this.topPanel.Controls.Add(this.guestLbl);
             this.topPanel.Controls.Add(this.personPic);
@@ -45,19 +45,19 @@ namespace sw_fa_prod_selector_online.UI.Forms
             this.topPanel.Size = new System.Drawing.Size(550, 40);
             this.topPanel.TabIndex = 0;
             // 
-            // setUpLib
+            // setUpLbl
             // 
-            this.setUpLib.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.setUpLbl.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.setUpLib.AutoSize = true;
-            this.setUpLib.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.setUpLib.Font = new System.Drawing.Font("微软雅黑", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.setUpLib.Location = new System.Drawing.Point(504, 13);
-            this.setUpLib.Name = "setUpLib";
-            this.setUpLib.Size = new System.Drawing.Size(32, 17);
-            this.setUpLib.TabIndex = 5;
-            this.setUpLib.Text = "设置";
-            this.setUpLib.Click += new System.EventHandler(this.setUpPic_Click);
+            this.setUpLbl.AutoSize = true;
+            this.setUpLbl.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.setUpLbl.Font = new System.Drawing.Font("微软雅黑", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.setUpLbl.Location = new System.Drawing.Point(504, 13);
+            this.setUpLbl.Name = "setUpLbl";
+            this.setUpLbl.Size = new System.Drawing.Size(32, 17);
+            this.setUpLbl.TabIndex = 5;
+            this.setUpLbl.Text = "设置";
+            this.setUpLbl.Click += new System.EventHandler(this.setUpPic_Click);
             // 
             // setUpPic
             // 
@@ -134,17 +134,17 @@ namespace sw_fa_prod_selector_online.UI.Forms
             this.logoPictureBox.TabStop = false;
             this.logoPictureBox.Click += new System.EventHandler(this.logoPictureBox_Click);
             // 
-            // bottomBackPannel
+            // bottomBackPanel
             // 
-            this.bottomBackPannel.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.bottomBackPannel.Location = new System.Drawing.Point(0, 0);
-            this.bottomBackPannel.Name = "bottomBackPannel";
-            this.bottomBackPannel.Size = new System.Drawing.Size(550, 798);
-            this.bottomBackPannel.TabIndex = 2;
+            this.bottomBackPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.bottomBackPanel.Location = new System.Drawing.Point(0, 0);
+            this.bottomBackPanel.Name = "bottomBackPanel";
+            this.bottomBackPanel.Size = new System.Drawing.Size(550, 798);
+            this.bottomBackPanel.TabIndex = 2;
             // 
             // bottomPanel
             // 
-            this.bottomPanel.Controls.Add(this.bottomBackPannel);
+            this.bottomPanel.Controls.Add(this.bottomBackPanel);
             this.bottomPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.bottomPanel.Location = new System.Drawing.Point(0, 40);
             this.bottomPanel.Name = "bottomPanel";
@@ -181,12 +181,12 @@ namespace sw_fa_prod_selector_online.UI.Forms
 
         private System.Windows.Forms.Panel topPanel;
         private System.Windows.Forms.PictureBox logoPictureBox;
-        private System.Windows.Forms.Panel bottomBackPannel;
+        private System.Windows.Forms.Panel bottomBackPanel;
         private System.Windows.Forms.Label titleLbl;
         private System.Windows.Forms.PictureBox personPic;
         public System.Windows.Forms.Label guestLbl;
         private System.Windows.Forms.PictureBox setUpPic;
-        private System.Windows.Forms.Label setUpLib;
+        private System.Windows.Forms.Label setUpLbl;
         public System.Windows.Forms.Panel bottomPanel;
     }
 }

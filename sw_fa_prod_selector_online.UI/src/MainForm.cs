@@ -41,10 +41,10 @@ namespace sw_fa_prod_selector_online.UI.Forms
                 SetLogo();
                 bottomPanel.Controls.Clear();
                 // TopLevel must be false for a Form to be added as a child of a panel.
-                BottomPanelOfMainForm resultForm = new BottomPanelOfMainForm(BottomPanelOfMainFormType.ModelType) { TopLevel = false };
-                resultForm.Dock = DockStyle.Fill;
-                bottomPanel.Controls.Add(resultForm);
-                resultForm.Show();
+                BottomPanelOfMainForm modelTypeForm = new BottomPanelOfMainForm(BottomPanelOfMainFormType.ModelType) { TopLevel = false };
+                modelTypeForm.Dock = DockStyle.Fill;
+                bottomPanel.Controls.Add(modelTypeForm);
+                modelTypeForm.Show();
                 //检查插件版本
                 CheckUpdate.CheckUpdateMethod();
                 //清除文件夹
@@ -73,8 +73,8 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     // The configured logo is relative to the program path, with or without a leading
                     // slash; it is joined to that path with the system separator, e.g. "img/logo.png"
                     // and "/img/logo.png" both become programpath + "/img/logo.png" on Mono.
-                    string programPath = System.IO.Path.Combine(programpath, Cache.PlugBase?.Logo.Replace('\\', '/').TrimStart('/').Replace('/', System.IO.Path.DirectorySeparatorChar));
-                    logoPictureBox.Load(programPath);
+                    string logoPath = System.IO.Path.Combine(programpath, Cache.PlugBase?.Logo.Replace('\\', '/').TrimStart('/').Replace('/', System.IO.Path.DirectorySeparatorChar));
+                    logoPictureBox.Load(logoPath);
                 }
                 else
                 {
