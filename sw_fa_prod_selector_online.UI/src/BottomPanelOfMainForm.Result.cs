@@ -2,6 +2,7 @@ using AlnoTo;
 using Auto3dBuilderServer.tools;
 using Newtonsoft.Json;
 using SolidWorks.Interop.sldworks;
+using SolidWorks.Interop.swconst;
 using sw_fa_prod_selector_online.BLL.Builder;
 using sw_fa_prod_selector_online.Common.Extend;
 using sw_fa_prod_selector_online.Model;
@@ -471,8 +472,7 @@ namespace sw_fa_prod_selector_online.UI.Forms
                     _buModelCacheBLL.Create(fullModel, builderParam.ossId, modelPath, builderParam.requestKey);
                 }
                 int errors = 0, warnings = 0;
-                // 1 part, 2 assembly
-                var doc = MainForm.sldWorks.OpenDoc6(modelPath, Path.GetExtension(modelPath).ToLower() == ".sldasm" ? 2 : 1, 1, string.Empty, ref errors, ref warnings);
+                var doc = MainForm.sldWorks.OpenDoc6(modelPath, Path.GetExtension(modelPath).ToLower() == ".sldasm" ? (int)swDocumentTypes_e.swDocASSEMBLY : (int)swDocumentTypes_e.swDocPART, (int)swOpenDocOptions_e.swOpenDocOptions_Silent, string.Empty, ref errors, ref warnings);
                 msgLbl.Text = doc == null ? "打开模型失败：" + modelPath : "已打开模型：" + fullModel;
                 return doc == null ? null : modelPath;
             }
